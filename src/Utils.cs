@@ -13,6 +13,8 @@ namespace Synergies
 {
 	public class Utils
 	{
+        public const string SynergyDebugKey = "[Synergies] ";
+
         public static bool ItemIsVisible(ItemIndex itemIndex)
         {
             ItemDef itemDef = ItemCatalog.GetItemDef(itemIndex);
