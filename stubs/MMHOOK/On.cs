@@ -33,12 +33,20 @@ namespace On
             }
         }
 
-        public THook[] Snapshot()
+        // Wraps the game's own body in every subscriber; the last one subscribed runs first.
+        public TOrig Chain<TOrig>(TOrig body, Func<THook, TOrig, TOrig> wrap)
         {
+            THook[] snapshot;
             lock (hooks)
             {
-                return hooks.ToArray();
+                snapshot = hooks.ToArray();
             }
+            TOrig next = body;
+            foreach (THook hook in snapshot)
+            {
+                next = wrap(hook, next);
+            }
+            return next;
         }
     }
 }
@@ -57,17 +65,7 @@ namespace On.RoR2
             remove { OnInventoryChangedHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnInventoryChanged Chain_OnInventoryChanged(orig_OnInventoryChanged body)
-        {
-            orig_OnInventoryChanged next = body;
-            foreach (hook_OnInventoryChanged hook in OnInventoryChangedHooks.Snapshot())
-            {
-                orig_OnInventoryChanged inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_OnInventoryChanged Chain_OnInventoryChanged(orig_OnInventoryChanged body) => OnInventoryChangedHooks.Chain(body, (hook, next) => (self) => hook(next, self));
 
         public delegate void orig_OnOutOfCombatAndDangerServer(global::RoR2.CharacterBody self);
         public delegate void hook_OnOutOfCombatAndDangerServer(orig_OnOutOfCombatAndDangerServer orig, global::RoR2.CharacterBody self);
@@ -79,17 +77,7 @@ namespace On.RoR2
             remove { OnOutOfCombatAndDangerServerHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnOutOfCombatAndDangerServer Chain_OnOutOfCombatAndDangerServer(orig_OnOutOfCombatAndDangerServer body)
-        {
-            orig_OnOutOfCombatAndDangerServer next = body;
-            foreach (hook_OnOutOfCombatAndDangerServer hook in OnOutOfCombatAndDangerServerHooks.Snapshot())
-            {
-                orig_OnOutOfCombatAndDangerServer inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_OnOutOfCombatAndDangerServer Chain_OnOutOfCombatAndDangerServer(orig_OnOutOfCombatAndDangerServer body) => OnOutOfCombatAndDangerServerHooks.Chain(body, (hook, next) => (self) => hook(next, self));
     }
 }
 
@@ -107,17 +95,7 @@ namespace On.RoR2
             remove { OnInventoryChangedHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnInventoryChanged Chain_OnInventoryChanged(orig_OnInventoryChanged body)
-        {
-            orig_OnInventoryChanged next = body;
-            foreach (hook_OnInventoryChanged hook in OnInventoryChangedHooks.Snapshot())
-            {
-                orig_OnInventoryChanged inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_OnInventoryChanged Chain_OnInventoryChanged(orig_OnInventoryChanged body) => OnInventoryChangedHooks.Chain(body, (hook, next) => (self) => hook(next, self));
 
         public delegate void orig_OnBodyDeath(global::RoR2.CharacterMaster self, global::RoR2.CharacterBody body);
         public delegate void hook_OnBodyDeath(orig_OnBodyDeath orig, global::RoR2.CharacterMaster self, global::RoR2.CharacterBody body);
@@ -129,17 +107,7 @@ namespace On.RoR2
             remove { OnBodyDeathHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnBodyDeath Chain_OnBodyDeath(orig_OnBodyDeath body)
-        {
-            orig_OnBodyDeath next = body;
-            foreach (hook_OnBodyDeath hook in OnBodyDeathHooks.Snapshot())
-            {
-                orig_OnBodyDeath inner = next;
-                next = (self, body) => hook(inner, self, body);
-            }
-            return next;
-        }
+        internal static orig_OnBodyDeath Chain_OnBodyDeath(orig_OnBodyDeath body) => OnBodyDeathHooks.Chain(body, (hook, next) => (self, body) => hook(next, self, body));
     }
 }
 
@@ -157,17 +125,7 @@ namespace On.RoR2
             remove { OnHitEnemyHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnHitEnemy Chain_OnHitEnemy(orig_OnHitEnemy body)
-        {
-            orig_OnHitEnemy next = body;
-            foreach (hook_OnHitEnemy hook in OnHitEnemyHooks.Snapshot())
-            {
-                orig_OnHitEnemy inner = next;
-                next = (self, damageInfo, victim) => hook(inner, self, damageInfo, victim);
-            }
-            return next;
-        }
+        internal static orig_OnHitEnemy Chain_OnHitEnemy(orig_OnHitEnemy body) => OnHitEnemyHooks.Chain(body, (hook, next) => (self, damageInfo, victim) => hook(next, self, damageInfo, victim));
     }
 }
 
@@ -185,17 +143,7 @@ namespace On.RoR2
             remove { TakeDamageHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_TakeDamage Chain_TakeDamage(orig_TakeDamage body)
-        {
-            orig_TakeDamage next = body;
-            foreach (hook_TakeDamage hook in TakeDamageHooks.Snapshot())
-            {
-                orig_TakeDamage inner = next;
-                next = (self, damageInfo) => hook(inner, self, damageInfo);
-            }
-            return next;
-        }
+        internal static orig_TakeDamage Chain_TakeDamage(orig_TakeDamage body) => TakeDamageHooks.Chain(body, (hook, next) => (self, damageInfo) => hook(next, self, damageInfo));
     }
 }
 
@@ -213,17 +161,7 @@ namespace On.RoR2
             remove { OnInteractionBeginHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_OnInteractionBegin Chain_OnInteractionBegin(orig_OnInteractionBegin body)
-        {
-            orig_OnInteractionBegin next = body;
-            foreach (hook_OnInteractionBegin hook in OnInteractionBeginHooks.Snapshot())
-            {
-                orig_OnInteractionBegin inner = next;
-                next = (self, activator) => hook(inner, self, activator);
-            }
-            return next;
-        }
+        internal static orig_OnInteractionBegin Chain_OnInteractionBegin(orig_OnInteractionBegin body) => OnInteractionBeginHooks.Chain(body, (hook, next) => (self, activator) => hook(next, self, activator));
     }
 }
 
@@ -241,17 +179,7 @@ namespace On.RoR2
             remove { FireHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_Fire Chain_Fire(orig_Fire body)
-        {
-            orig_Fire next = body;
-            foreach (hook_Fire hook in FireHooks.Snapshot())
-            {
-                orig_Fire inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_Fire Chain_Fire(orig_Fire body) => FireHooks.Chain(body, (hook, next) => (self) => hook(next, self));
     }
 }
 
@@ -269,17 +197,7 @@ namespace On.RoR2
             remove { RandomizeLocationHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_RandomizeLocation Chain_RandomizeLocation(orig_RandomizeLocation body)
-        {
-            orig_RandomizeLocation next = body;
-            foreach (hook_RandomizeLocation hook in RandomizeLocationHooks.Snapshot())
-            {
-                orig_RandomizeLocation inner = next;
-                next = (self, rng) => hook(inner, self, rng);
-            }
-            return next;
-        }
+        internal static orig_RandomizeLocation Chain_RandomizeLocation(orig_RandomizeLocation body) => RandomizeLocationHooks.Chain(body, (hook, next) => (self, rng) => hook(next, self, rng));
     }
 }
 
@@ -297,17 +215,7 @@ namespace On.RoR2
             remove { InitHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_Init Chain_Init(orig_Init body)
-        {
-            orig_Init next = body;
-            foreach (hook_Init hook in InitHooks.Snapshot())
-            {
-                orig_Init inner = next;
-                next = () => hook(inner);
-            }
-            return next;
-        }
+        internal static orig_Init Chain_Init(orig_Init body) => InitHooks.Chain(body, (hook, next) => () => hook(next));
     }
 }
 
@@ -325,17 +233,7 @@ namespace On.RoR2.UI
             remove { SetItemIndexHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_SetItemIndex Chain_SetItemIndex(orig_SetItemIndex body)
-        {
-            orig_SetItemIndex next = body;
-            foreach (hook_SetItemIndex hook in SetItemIndexHooks.Snapshot())
-            {
-                orig_SetItemIndex inner = next;
-                next = (self, newItemIndex, newItemCount) => hook(inner, self, newItemIndex, newItemCount);
-            }
-            return next;
-        }
+        internal static orig_SetItemIndex Chain_SetItemIndex(orig_SetItemIndex body) => SetItemIndexHooks.Chain(body, (hook, next) => (self, newItemIndex, newItemCount) => hook(next, self, newItemIndex, newItemCount));
     }
 }
 
@@ -353,17 +251,7 @@ namespace On.RoR2.UI
             remove { SetTooltipProviderHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_SetTooltipProvider Chain_SetTooltipProvider(orig_SetTooltipProvider body)
-        {
-            orig_SetTooltipProvider next = body;
-            foreach (hook_SetTooltipProvider hook in SetTooltipProviderHooks.Snapshot())
-            {
-                orig_SetTooltipProvider inner = next;
-                next = (self, provider) => hook(inner, self, provider);
-            }
-            return next;
-        }
+        internal static orig_SetTooltipProvider Chain_SetTooltipProvider(orig_SetTooltipProvider body) => SetTooltipProviderHooks.Chain(body, (hook, next) => (self, provider) => hook(next, self, provider));
     }
 }
 
@@ -381,17 +269,7 @@ namespace On.RoR2.UI
             remove { AwakeHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_Awake Chain_Awake(orig_Awake body)
-        {
-            orig_Awake next = body;
-            foreach (hook_Awake hook in AwakeHooks.Snapshot())
-            {
-                orig_Awake inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_Awake Chain_Awake(orig_Awake body) => AwakeHooks.Chain(body, (hook, next) => (self) => hook(next, self));
 
         public delegate void orig_Update(global::RoR2.UI.HUD self);
         public delegate void hook_Update(orig_Update orig, global::RoR2.UI.HUD self);
@@ -403,17 +281,7 @@ namespace On.RoR2.UI
             remove { UpdateHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_Update Chain_Update(orig_Update body)
-        {
-            orig_Update next = body;
-            foreach (hook_Update hook in UpdateHooks.Snapshot())
-            {
-                orig_Update inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_Update Chain_Update(orig_Update body) => UpdateHooks.Chain(body, (hook, next) => (self) => hook(next, self));
     }
 }
 
@@ -431,16 +299,6 @@ namespace On.RoR2.UI
             remove { UpdateDisplayHooks.Remove(value); }
         }
 
-        // The chain around the game's own body; the last subscriber runs first.
-        public static orig_UpdateDisplay Chain_UpdateDisplay(orig_UpdateDisplay body)
-        {
-            orig_UpdateDisplay next = body;
-            foreach (hook_UpdateDisplay hook in UpdateDisplayHooks.Snapshot())
-            {
-                orig_UpdateDisplay inner = next;
-                next = (self) => hook(inner, self);
-            }
-            return next;
-        }
+        internal static orig_UpdateDisplay Chain_UpdateDisplay(orig_UpdateDisplay body) => UpdateDisplayHooks.Chain(body, (hook, next) => (self) => hook(next, self));
     }
 }
