@@ -21,8 +21,6 @@ namespace Synergies.Tests
             Paths.ConfigPath = Path.Combine(Path.GetTempPath(), "synergies-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Paths.ConfigPath);
             ConfigFile = Path.Combine(Paths.ConfigPath, Synergies.ModGuid + ".cfg");
-            // A player's own setting, read at the start: one synergy switched off.
-            File.WriteAllText(ConfigFile, "[War Plans]\nEnable = false\n");
             new GameObject("BepInEx_Manager").AddComponent<Synergies>();
             ItemCatalog.Init();
         }

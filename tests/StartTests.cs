@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using RoR2;
@@ -15,12 +17,10 @@ namespace Synergies.Tests
             Assert.Contains("[Golden Horseshoe]", config);
             Assert.Contains("Item 1 = Hoof", config);
             Assert.Contains("Dash Key = LeftAlt", config);
-            Assert.Contains("[War Plans]", config);
 
             Assert.NotEqual(ItemIndex.None, ItemCatalog.FindItemIndex("ITEM_SY_HORSETHREAD"));
             Assert.NotEqual(ItemIndex.None, ItemCatalog.FindItemIndex("ITEM_SY_CROWN"));
             Assert.NotEqual(ItemIndex.None, ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"));
-            Assert.Equal(ItemIndex.None, ItemCatalog.FindItemIndex("ITEM_SY_WAR"));
 
             Assert.NotNull(BodyCatalog.FindBodyPrefab("SYBeholderBody"));
             Assert.NotNull(BodyCatalog.FindBodyPrefab("SynergiesKingBody"));
@@ -28,6 +28,29 @@ namespace Synergies.Tests
             SurvivorDef beholder = SurvivorCatalog.FindSurvivorDefFromBody(BodyCatalog.FindBodyPrefab("SYBeholderBody"));
             Assert.True(king.hidden);
             Assert.False(beholder.hidden);
+        }
+
+        [Fact]
+        public void ASynergySwitchedOffInTheConfigFileIsNotCreated()
+        {
+            // Another start, in its own process, with a player's config file that turns one off.
+            string config = Path.Combine(Path.GetTempPath(), "synergies-off-" + Guid.NewGuid().ToString("N"), "BepInEx", "config");
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, Synergies.ModGuid + ".cfg"), "[Golden Horseshoe]\nEnable = false\n");
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(Example.Program).Assembly.Location + "\" Hoof Feather Mushroom RepeatHeal")
+            {
+                WorkingDirectory = Path.GetDirectoryName(Path.GetDirectoryName(config)),
+                RedirectStandardOutput = true
+            };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                Assert.DoesNotContain("Golden Horseshoe", output);
+                Assert.Contains("Reinvigorating Spore", output);
+            }
+            Assert.Contains("Enable = false", File.ReadAllText(Path.Combine(config, Synergies.ModGuid + ".cfg")));
         }
     }
 }
