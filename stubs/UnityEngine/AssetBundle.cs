@@ -1,12 +1,10 @@
-// Stand-in for Unity's AssetBundle: it reads the plain-text placeholder bundle that ships with
-// the plugin (one blank asset a line: sprites, textures, fonts, materials and prefabs with their
-// components and children) and builds each asset when it is first loaded. Written for this
-// project; not Unity's code or format.
+// Stand-in for Unity's AssetBundle, written for this project (not Unity's format): it reads the
+// plain-text placeholder bundle shipped with the plugin, one blank asset a line, and builds each
+// asset when it is first loaded.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -15,74 +13,40 @@ namespace UnityEngine
         private readonly Dictionary<string, string[]> lines = new Dictionary<string, string[]>();
         private readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return File.Exists(path) ? Read(File.ReadAllText(path)) : null;
-        }
-
         public static AssetBundle LoadFromStream(Stream stream)
         {
             if (stream == null)
             {
                 return null;
             }
+            var bundle = new AssetBundle();
             using (var reader = new StreamReader(stream))
             {
-                return Read(reader.ReadToEnd());
-            }
-        }
-
-        private static AssetBundle Read(string text)
-        {
-            var bundle = new AssetBundle();
-            foreach (string raw in text.Split('\n'))
-            {
-                string line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#"))
+                foreach (string raw in reader.ReadToEnd().Split('\n'))
                 {
-                    continue;
-                }
-                string[] fields = line.Split(';');
-                if (fields.Length >= 2)
-                {
-                    bundle.lines[fields[1]] = fields;
+                    string[] fields = raw.Trim().Split(';');
+                    if (!raw.Trim().StartsWith("#") && fields.Length >= 2)
+                    {
+                        bundle.lines[fields[1]] = fields;
+                    }
                 }
             }
             return bundle;
         }
 
-        public string[] GetAllAssetNames()
-        {
-            return lines.Keys.ToArray();
-        }
-
         public T LoadAsset<T>(string name) where T : Object
         {
-            Object asset = LoadAsset(name);
-            if (asset is T typed)
-            {
-                return typed;
-            }
-            if (asset is GameObject gameObject && typeof(Component).IsAssignableFrom(typeof(T)))
-            {
-                return gameObject.GetComponent(typeof(T)) as T;
-            }
-            return null;
+            return Resources.AsType(LoadAsset(name), typeof(T)) as T;
         }
 
         public Object LoadAsset(string name)
         {
-            if (loaded.TryGetValue(name, out Object asset))
+            if (!loaded.TryGetValue(name, out Object asset) && lines.TryGetValue(name, out string[] fields))
             {
-                return asset;
+                asset = Build(fields);
+                asset.name = name;
+                loaded[name] = asset;
             }
-            if (!lines.TryGetValue(name, out string[] fields))
-            {
-                return null;
-            }
-            asset = Build(fields);
-            asset.name = name;
-            loaded[name] = asset;
             return asset;
         }
 
@@ -98,7 +62,7 @@ namespace UnityEngine
                     return ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>();
                 case "material":
                     var material = new Material(Shader.Find("Standard"));
-                    foreach (string property in Field(fields, 2).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (string property in Names(fields, 2, ','))
                     {
                         material.SetTexture(property.Trim(), new Texture2D(1, 1));
                     }
@@ -110,25 +74,25 @@ namespace UnityEngine
             }
         }
 
-        private static string Field(string[] fields, int index)
+        private static string[] Names(string[] fields, int index, char separator)
         {
-            return index < fields.Length ? fields[index] : "";
+            return index < fields.Length ? fields[index].Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
         }
 
+        // Root components in field 2; children in field 3 as "name:components|name...".
         private static GameObject BuildPrefab(string[] fields)
         {
-            var root = new GameObject(fields[1]);
-            Engine.MakePrefab(root);
+            var root = Engine.MakePrefab(new GameObject(fields[1]));
             var children = new List<Transform>();
-            foreach (string entry in Field(fields, 3).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string entry in Names(fields, 3, '|'))
             {
                 string[] parts = entry.Split(':');
                 var child = new GameObject(parts[0].Trim());
                 child.transform.SetParent(root.transform, false);
-                AddComponents(child, parts.Length > 1 ? parts[1] : "");
+                AddComponents(child, Names(parts, 1, ','));
                 children.Add(child.transform);
             }
-            AddComponents(root, Field(fields, 2));
+            AddComponents(root, Names(fields, 2, ','));
             RoR2.ChildLocator locator = root.GetComponent<RoR2.ChildLocator>();
             if (locator)
             {
@@ -137,34 +101,20 @@ namespace UnityEngine
             return root;
         }
 
-        private static void AddComponents(GameObject gameObject, string names)
+        // Component types of the stand-in by simple name, UnityEngine ones first.
+        private static void AddComponents(GameObject gameObject, string[] names)
         {
-            foreach (string name in names.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string name in names)
             {
-                Component component = gameObject.AddComponent(FindType(name.Trim()));
+                Type type = typeof(AssetBundle).Assembly.GetTypes().Where(t => t.Name == name.Trim() && typeof(Component).IsAssignableFrom(t))
+                    .OrderBy(t => t.Namespace == "UnityEngine" ? 0 : 1).FirstOrDefault();
+                Component component = gameObject.AddComponent(type ?? throw new InvalidDataException("Unknown component type: " + name));
                 if (component is SkinnedMeshRenderer renderer)
                 {
                     renderer.sharedMaterial = new Material(Shader.Find("Standard"));
                     renderer.sharedMesh = new Mesh();
                 }
             }
-        }
-
-        // A component type of the stand-in, by its simple name.
-        private static Type FindType(string name)
-        {
-            Type type = typeof(AssetBundle).Assembly.GetTypes().Where(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
-                .OrderBy(t => t.Namespace == "UnityEngine" ? 0 : 1).FirstOrDefault();
-            if (type == null)
-            {
-                throw new InvalidDataException("Unknown component type: " + name);
-            }
-            return type;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            loaded.Clear();
         }
     }
 }

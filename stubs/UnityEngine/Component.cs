@@ -1,6 +1,5 @@
-// Stand-in for Unity's Component, Behaviour and MonoBehaviour, written for this project's tests.
-// It is not Unity's code. The lifecycle calls (Awake, OnEnable, Start, FixedUpdate, ...) are made
-// by the stand-in's Engine class; Invoke is scheduled on engine time.
+// Stand-in for Unity's Component, Behaviour and MonoBehaviour, written for this project. Engine
+// makes the lifecycle calls (Awake, OnEnable, Start, FixedUpdate, ...) and runs Invoke on engine time.
 using System;
 
 namespace UnityEngine
@@ -39,30 +38,9 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_GameObject.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
         }
 
         public T[] GetComponents<T>()
@@ -70,50 +48,20 @@ namespace UnityEngine
             return m_GameObject.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
-            return m_GameObject.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return m_GameObject.GetComponentInChildren(type, false);
+            return m_GameObject.GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>()
         {
-            return m_GameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
+            return m_GameObject.GetComponentsInChildren<T>();
         }
     }
 
     public class Behaviour : Component
     {
-        private bool m_Enabled = true;
+        internal bool m_Enabled = true;
 
         // OnEnable has been called and OnDisable has not been called since.
         internal bool m_EnabledCalled;
@@ -142,12 +90,6 @@ namespace UnityEngine
             }
         }
 
-        // Used by Instantiate before the copy has woken.
-        internal void SetEnabledRaw(bool value)
-        {
-            m_Enabled = value;
-        }
-
         public bool isActiveAndEnabled
         {
             get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
@@ -156,34 +98,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        // Start has been called.
         internal bool m_Started;
 
-        // Calls the named parameterless instance method (any access level, declared anywhere in
-        // the class chain) once engine time reaches now + time.
+        // Calls the named parameterless method (any access, anywhere in the class chain) once
+        // engine time reaches now + time.
         public void Invoke(string methodName, float time)
         {
             Engine.ScheduleInvoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.HasInvoke(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.HasInvoke(this, methodName);
         }
     }
 }

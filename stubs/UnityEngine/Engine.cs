@@ -1,7 +1,5 @@
-// Stand-in for Unity's player loop, written for this project's tests. Engine is the stand-in's
-// own class (Unity has no such type): a test host uses it to drive the world in fixed steps,
-// to reset it between tests, and to keep prefabs out of the running world. It also keeps the
-// registry of every live Object, which Resources.FindObjectsOfTypeAll reads.
+// Stand-in for Unity's player loop, written for this project: Engine (not a Unity type) steps the
+// world, resets it between tests, keeps prefabs out of it and registers every live Object.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,35 +8,20 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        // ---- Registry of live objects ----
-
-        private static readonly object s_RegistryLock = new object();
         private static readonly LinkedList<Object> s_AllObjects = new LinkedList<Object>();
 
         internal static void Register(Object obj)
         {
-            lock (s_RegistryLock)
+            lock (s_AllObjects)
             {
                 obj.m_RegistryNode = s_AllObjects.AddLast(obj);
             }
         }
 
-        private static void Unregister(Object obj)
-        {
-            lock (s_RegistryLock)
-            {
-                if (obj.m_RegistryNode != null && obj.m_RegistryNode.List == s_AllObjects)
-                {
-                    s_AllObjects.Remove(obj.m_RegistryNode);
-                }
-                obj.m_RegistryNode = null;
-            }
-        }
-
-        // Snapshot of every live object, scene objects and assets alike, in creation order.
+        // Every live object, scene objects and assets alike, in creation order.
         internal static List<Object> AllLiveObjects()
         {
-            lock (s_RegistryLock)
+            lock (s_AllObjects)
             {
                 List<Object> result = new List<Object>(s_AllObjects.Count);
                 foreach (Object obj in s_AllObjects)
@@ -52,27 +35,21 @@ namespace UnityEngine
             }
         }
 
-        // True for components and GameObjects that are active in the world (not prefabs), and
-        // for any other live object.
+        // Active GameObjects and components on them (not prefabs), and any other live object.
         internal static bool IsInRunningWorld(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                return go.activeInHierarchy;
-            }
             if (obj is Component component)
             {
                 return component.m_GameObject != null && component.m_GameObject.activeInHierarchy;
             }
-            return !obj.m_Destroyed;
+            return obj is GameObject go ? go.activeInHierarchy : !obj.m_Destroyed;
         }
 
         // ---- Prefabs ----
 
-        private static GameObject s_PrefabRoot;
+        internal static GameObject s_PrefabRoot;
 
-        // Hidden, never active GameObject that holds prefabs and other templates, so that they
-        // never wake or update. It survives Reset together with everything under it.
+        // Hidden, never active holder of prefabs, so they never wake or update; survives Reset.
         public static Transform PrefabRoot
         {
             get
@@ -88,8 +65,7 @@ namespace UnityEngine
             }
         }
 
-        // Puts go under the prefab root (keeping its own activeSelf and local values) and
-        // returns it. Call it before adding components so that they never get Awake.
+        // Puts go under the prefab root; call it before adding components so they never Awake.
         public static GameObject MakePrefab(GameObject go)
         {
             if (go == null)
@@ -100,50 +76,24 @@ namespace UnityEngine
             return go;
         }
 
-        // True when go is the prefab root or lies under it.
-        public static bool IsPrefab(GameObject go)
-        {
-            if (go == null || !s_PrefabRoot)
-            {
-                return false;
-            }
-            return go.transform.IsChildOf(s_PrefabRoot.transform);
-        }
-
-        internal static bool IsPrefabRootObject(GameObject go)
-        {
-            return !ReferenceEquals(s_PrefabRoot, null) && ReferenceEquals(go, s_PrefabRoot);
-        }
-
         // ---- Lifecycle messages ----
 
-        private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_MethodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_MethodCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
-        // The parameterless instance method with this name, of any access level, declared on the
-        // type or any base class below the Unity base classes. Cached per type.
+        // The parameterless instance method of that name, any access, declared below the Unity base classes.
         internal static MethodInfo FindMessage(Type type, string methodName)
         {
             lock (s_MethodCache)
             {
-                if (!s_MethodCache.TryGetValue(type, out Dictionary<string, MethodInfo> methods))
+                KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, methodName);
+                if (!s_MethodCache.TryGetValue(key, out MethodInfo found))
                 {
-                    methods = new Dictionary<string, MethodInfo>();
-                    s_MethodCache[type] = methods;
-                }
-                if (methods.TryGetValue(methodName, out MethodInfo cached))
-                {
-                    return cached;
-                }
-                MethodInfo found = null;
-                for (Type current = type; current != null && !IsUnityBaseType(current); current = current.BaseType)
-                {
-                    found = current.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (found != null)
+                    for (Type current = type; found == null && current != null && !IsUnityBaseType(current); current = current.BaseType)
                     {
-                        break;
+                        found = current.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                     }
+                    s_MethodCache[key] = found;
                 }
-                methods[methodName] = found;
                 return found;
             }
         }
@@ -154,17 +104,13 @@ namespace UnityEngine
                 || type == typeof(MonoBehaviour) || type == typeof(ScriptableObject);
         }
 
-        // Calls the message if the object's type has it. Exceptions are logged, as Unity does.
+        // Calls the message if the type has it; exceptions are logged, as Unity does.
         internal static void CallMessage(Object target, string methodName)
         {
             MethodInfo method = FindMessage(target.GetType(), methodName);
-            if (method == null)
-            {
-                return;
-            }
             try
             {
-                method.Invoke(target, null);
+                method?.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {
@@ -179,8 +125,7 @@ namespace UnityEngine
         // Behaviours that have had OnEnable and not OnDisable, in the order they were enabled.
         private static readonly List<MonoBehaviour> s_Live = new List<MonoBehaviour>();
 
-        // Brings a component on an object that is active in hierarchy to life: Awake once, then
-        // OnEnable if it is an enabled Behaviour.
+        // Awake once, then OnEnable if it is an enabled Behaviour on an active object.
         internal static void ActivateComponent(Component component)
         {
             if (component.m_Destroyed || component.m_GameObject == null)
@@ -203,47 +148,43 @@ namespace UnityEngine
 
         internal static void EnableBehaviour(Behaviour behaviour)
         {
-            if (behaviour.m_EnabledCalled)
+            if (!behaviour.m_EnabledCalled)
             {
-                return;
-            }
-            behaviour.m_EnabledCalled = true;
-            if (behaviour is MonoBehaviour mono)
-            {
-                s_Live.Add(mono);
-                CallMessage(mono, "OnEnable");
+                behaviour.m_EnabledCalled = true;
+                if (behaviour is MonoBehaviour mono)
+                {
+                    s_Live.Add(mono);
+                    CallMessage(mono, "OnEnable");
+                }
             }
         }
 
         internal static void DisableBehaviour(Behaviour behaviour)
         {
-            if (!behaviour.m_EnabledCalled)
+            if (behaviour.m_EnabledCalled)
             {
-                return;
-            }
-            behaviour.m_EnabledCalled = false;
-            if (behaviour is MonoBehaviour mono)
-            {
-                s_Live.Remove(mono);
-                CallMessage(mono, "OnDisable");
+                behaviour.m_EnabledCalled = false;
+                if (behaviour is MonoBehaviour mono)
+                {
+                    s_Live.Remove(mono);
+                    CallMessage(mono, "OnDisable");
+                }
             }
         }
 
-        // Called whenever a GameObject's activeInHierarchy may have changed (SetActive,
-        // SetParent): runs Awake/OnEnable or OnDisable down the hierarchy.
+        // Runs Awake/OnEnable or OnDisable down the hierarchy when activeInHierarchy changed.
         internal static void ActiveStateChanged(GameObject go, bool before, bool after)
         {
-            if (before == after)
+            if (before != after)
             {
-                return;
-            }
-            if (after)
-            {
-                BecameActive(go);
-            }
-            else
-            {
-                BecameInactive(go);
+                if (after)
+                {
+                    BecameActive(go);
+                }
+                else
+                {
+                    BecameInactive(go);
+                }
             }
         }
 
@@ -260,10 +201,9 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
             {
-                GameObject childObject = child.m_GameObject;
-                if (childObject.activeSelf && childObject.activeInHierarchy)
+                if (child.m_GameObject.activeSelf && child.m_GameObject.activeInHierarchy)
                 {
-                    BecameActive(childObject);
+                    BecameActive(child.m_GameObject);
                 }
             }
         }
@@ -300,21 +240,18 @@ namespace UnityEngine
             if (delay > 0f)
             {
                 s_TimedDestroy.Add(new KeyValuePair<double, Object>(s_Clock + delay, obj));
-                return;
             }
-            if (s_InStep)
+            else if (!s_InStep)
             {
-                if (!s_PendingDestroy.Contains(obj))
-                {
-                    s_PendingDestroy.Add(obj);
-                }
-                return;
+                DestroyNow(obj);
             }
-            DestroyNow(obj);
+            else if (!s_PendingDestroy.Contains(obj))
+            {
+                s_PendingDestroy.Add(obj);
+            }
         }
 
-        // Destroys at once. A GameObject goes with its components and children; a component
-        // alone is taken off its GameObject. Transforms can't be destroyed on their own.
+        // A GameObject goes with its components and children; a component alone leaves its GameObject.
         internal static void DestroyNow(Object obj)
         {
             if (obj == null || obj.m_Destroying)
@@ -323,7 +260,12 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
-                DestroyGameObject(go);
+                if (go.activeInHierarchy)
+                {
+                    BecameInactive(go);
+                }
+                go.transform.SetParentRaw(null);
+                DestroyTree(go);
             }
             else if (obj is Transform)
             {
@@ -331,7 +273,9 @@ namespace UnityEngine
             }
             else if (obj is Component component)
             {
-                DestroyComponent(component);
+                StopComponent(component);
+                component.m_GameObject?.m_Components.Remove(component);
+                MarkDestroyed(component);
             }
             else
             {
@@ -345,14 +289,17 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyGameObject(GameObject go)
+        private static void StopComponent(Component component)
         {
-            if (go.activeInHierarchy)
+            component.m_Destroying = true;
+            if (component is Behaviour behaviour)
             {
-                BecameInactive(go);
+                DisableBehaviour(behaviour);
             }
-            go.transform.SetParentRaw(null);
-            DestroyTree(go);
+            if (component.m_Awoken && component is MonoBehaviour)
+            {
+                CallMessage(component, "OnDestroy");
+            }
         }
 
         private static void DestroyTree(GameObject go)
@@ -360,15 +307,7 @@ namespace UnityEngine
             go.m_Destroying = true;
             foreach (Component component in go.m_Components.ToArray())
             {
-                component.m_Destroying = true;
-                if (component is Behaviour behaviour)
-                {
-                    DisableBehaviour(behaviour);
-                }
-                if (component.m_Awoken && component is MonoBehaviour)
-                {
-                    CallMessage(component, "OnDestroy");
-                }
+                StopComponent(component);
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
             {
@@ -381,30 +320,22 @@ namespace UnityEngine
             MarkDestroyed(go);
         }
 
-        private static void DestroyComponent(Component component)
-        {
-            component.m_Destroying = true;
-            if (component is Behaviour behaviour)
-            {
-                DisableBehaviour(behaviour);
-            }
-            if (component.m_Awoken && component is MonoBehaviour)
-            {
-                CallMessage(component, "OnDestroy");
-            }
-            if (component.m_GameObject != null)
-            {
-                component.m_GameObject.m_Components.Remove(component);
-            }
-            MarkDestroyed(component);
-        }
-
         private static void MarkDestroyed(Object obj)
         {
             obj.m_Destroying = true;
             obj.m_Destroyed = true;
-            Unregister(obj);
-            CancelInvokesOf(obj);
+            lock (s_AllObjects)
+            {
+                if (obj.m_RegistryNode != null && obj.m_RegistryNode.List == s_AllObjects)
+                {
+                    s_AllObjects.Remove(obj.m_RegistryNode);
+                }
+                obj.m_RegistryNode = null;
+            }
+            if (obj is MonoBehaviour mono)
+            {
+                CancelInvokes(mono, null);
+            }
         }
 
         private static void RunPendingDestroys()
@@ -421,7 +352,7 @@ namespace UnityEngine
                     }
                 }
             }
-            // OnDestroy may ask for more destroys; they are carried out in the same pass.
+            // Destroys asked for by OnDestroy are carried out in the same pass.
             while (s_PendingDestroy.Count > 0)
             {
                 Object[] batch = s_PendingDestroy.ToArray();
@@ -448,17 +379,10 @@ namespace UnityEngine
 
         internal static void ScheduleInvoke(MonoBehaviour target, string methodName, float time)
         {
-            if (target == null || methodName == null)
+            if (target != null && methodName != null)
             {
-                return;
+                s_Invokes.Add(new PendingInvoke { target = target, methodName = methodName, dueTime = s_Clock + Math.Max(0f, time), order = s_InvokeOrder++ });
             }
-            s_Invokes.Add(new PendingInvoke
-            {
-                target = target,
-                methodName = methodName,
-                dueTime = s_Clock + Math.Max(0f, time),
-                order = s_InvokeOrder++
-            });
         }
 
         internal static void CancelInvokes(MonoBehaviour target, string methodName)
@@ -466,42 +390,19 @@ namespace UnityEngine
             s_Invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (methodName == null || i.methodName == methodName));
         }
 
-        internal static bool HasInvoke(MonoBehaviour target, string methodName)
-        {
-            return s_Invokes.Exists(i => ReferenceEquals(i.target, target) && (methodName == null || i.methodName == methodName));
-        }
-
-        private static void CancelInvokesOf(Object obj)
-        {
-            if (obj is MonoBehaviour mono)
-            {
-                CancelInvokes(mono, null);
-            }
-        }
-
-        // Runs the invokes that are due now, earliest first. Invokes scheduled by these calls
-        // wait for a later step.
+        // Runs the due invokes, earliest first; invokes they schedule wait for a later step.
         private static void RunDueInvokes()
         {
             List<PendingInvoke> due = s_Invokes.FindAll(i => i.dueTime <= s_Clock + TimeTolerance);
-            if (due.Count == 0)
-            {
-                return;
-            }
             due.Sort((a, b) => a.dueTime != b.dueTime ? a.dueTime.CompareTo(b.dueTime) : a.order.CompareTo(b.order));
             foreach (PendingInvoke invoke in due)
             {
-                if (!s_Invokes.Remove(invoke))
-                {
-                    // Cancelled by an earlier call in this batch.
-                    continue;
-                }
-                if (invoke.target == null)
+                // Skipped when cancelled by an earlier call in this batch.
+                if (!s_Invokes.Remove(invoke) || invoke.target == null)
                 {
                     continue;
                 }
-                MethodInfo method = FindMessage(invoke.target.GetType(), invoke.methodName);
-                if (method == null)
+                if (FindMessage(invoke.target.GetType(), invoke.methodName) == null)
                 {
                     Debug.LogError("Trying to Invoke method: " + invoke.target.GetType().Name + "." + invoke.methodName + " couldn't be called.");
                     continue;
@@ -512,28 +413,15 @@ namespace UnityEngine
 
         // ---- Stepping ----
 
-        // Engine times are compared with this much slack so float step sums don't miss a due time.
+        // Slack for comparing engine times, so float step sums don't miss a due time.
         private const double TimeTolerance = 1e-5;
 
         private static double s_Clock;
         private static bool s_InStep;
 
-        // True while Engine.Step is running a step.
-        public static bool InStep
-        {
-            get { return s_InStep; }
-        }
-
-        internal static double Clock
-        {
-            get { return s_Clock; }
-        }
-
-        // Runs whole fixed steps of Time.fixedDeltaTime covering the given seconds (rounded to
-        // the nearest count, at least one when seconds > 0). Each step: time advances; Start
-        // (first time only), FixedUpdate, due Invokes, Update, LateUpdate for every active and
-        // enabled MonoBehaviour; then the deferred Destroys. Behaviours enabled during a step
-        // join from the next one.
+        // Runs round(seconds / Time.fixedDeltaTime) fixed steps (at least one). Each step: time
+        // advances; Start (once), FixedUpdate, due Invokes, Update, LateUpdate on every live
+        // MonoBehaviour; then deferred Destroys. Behaviours enabled in a step join the next one.
         public static void Step(float seconds)
         {
             if (s_InStep)
@@ -545,11 +433,7 @@ namespace UnityEngine
                 return;
             }
             float dt = Time.fixedDeltaTime;
-            int steps = (int)Math.Round(seconds / dt, MidpointRounding.AwayFromZero);
-            if (steps < 1)
-            {
-                steps = 1;
-            }
+            int steps = Math.Max(1, (int)Math.Round(seconds / dt, MidpointRounding.AwayFromZero));
             for (int i = 0; i < steps; i++)
             {
                 RunOneStep(dt);
@@ -564,9 +448,7 @@ namespace UnityEngine
                 s_Clock += dt;
                 Time.Advance((float)s_Clock, dt);
                 Input.BeginStep();
-
                 MonoBehaviour[] live = s_Live.ToArray();
-
                 foreach (MonoBehaviour behaviour in live)
                 {
                     if (IsLive(behaviour) && !behaviour.m_Started)
@@ -593,11 +475,11 @@ namespace UnityEngine
             return behaviour.m_EnabledCalled && !behaviour.m_Destroyed;
         }
 
+        // Those that never got Start (disabled before it) are skipped, as in Unity.
         private static void CallOnLive(MonoBehaviour[] live, string methodName)
         {
             foreach (MonoBehaviour behaviour in live)
             {
-                // Those that never got Start (disabled before it) are skipped, as in Unity.
                 if (IsLive(behaviour) && behaviour.m_Started)
                 {
                     CallMessage(behaviour, methodName);
@@ -605,9 +487,8 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every scene object (everything not under the prefab root), drops pending
-        // invokes and destroys, and sets time and input back to the start. Assets such as
-        // ScriptableObjects, materials and prefabs are kept.
+        // Destroys every scene object (not prefabs or assets), drops pending invokes and
+        // destroys, and sets time, input and spawned objects back to the start.
         public static void Reset()
         {
             if (s_InStep)
@@ -616,7 +497,7 @@ namespace UnityEngine
             }
             foreach (Object obj in AllLiveObjects())
             {
-                if (obj is GameObject go && !go.m_Destroyed && go.transform.parent == null && !IsPrefabRootObject(go))
+                if (obj is GameObject go && !go.m_Destroyed && go.transform.parent == null && !ReferenceEquals(go, s_PrefabRoot))
                 {
                     DestroyNow(go);
                 }
@@ -628,7 +509,7 @@ namespace UnityEngine
             s_Clock = 0d;
             Time.ResetTime();
             Input.ResetKeys();
-            Networking.NetworkServer.ResetSpawned();
+            Networking.NetworkServer.spawned.Clear();
         }
     }
 }

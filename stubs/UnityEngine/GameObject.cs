@@ -1,6 +1,5 @@
-// Stand-in for Unity's UnityEngine.GameObject, written for this project's tests. It is not
-// Unity's code: it keeps the component list, the active flags and the component look-ups that
-// the plugin and the game stand-in use.
+// Stand-in for Unity's GameObject, written for this project: the component list, the active flags
+// and the component look-ups.
 using System;
 using System.Collections.Generic;
 
@@ -13,9 +12,9 @@ namespace UnityEngine
         // Components in the order they were added; the Transform is always first.
         internal readonly List<Component> m_Components = new List<Component>();
 
-        private bool m_ActiveSelf = true;
+        internal bool m_ActiveSelf = true;
 
-        public GameObject() : this("New Game Object")
+        public GameObject() : this("New Game Object", true)
         {
         }
 
@@ -25,22 +24,18 @@ namespace UnityEngine
 
         public GameObject(string name, params Type[] components) : this(name, true)
         {
-            if (components != null)
+            foreach (Type type in components ?? Type.EmptyTypes)
             {
-                foreach (Type type in components)
-                {
-                    AddComponent(type);
-                }
+                AddComponent(type);
             }
         }
 
-        // Used by Instantiate to build copies while they are still inactive.
+        // Instantiate builds copies inactive.
         internal GameObject(string name, bool active)
         {
             this.name = name;
             m_ActiveSelf = active;
-            m_Transform = new Transform();
-            m_Transform.m_GameObject = this;
+            m_Transform = new Transform { m_GameObject = this };
             m_Components.Add(m_Transform);
         }
 
@@ -56,78 +51,40 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public bool activeSelf
         {
             get { return m_ActiveSelf; }
         }
 
-        // Active itself and all its parents active; never true once destroyed.
+        // Active itself and all its parents; never once destroyed.
         public bool activeInHierarchy
         {
-            get
+            get { return !m_Destroyed && ActiveUpTo(null); }
+        }
+
+        // Like activeInHierarchy without counting the inactive prefab root: component searches,
+        // as in Unity, also work on prefabs.
+        private bool ActiveUpTo(GameObject stop)
+        {
+            for (Transform current = m_Transform; current != null && !ReferenceEquals(current.m_GameObject, stop); current = current.m_Parent)
             {
-                if (m_Destroyed)
+                if (!current.m_GameObject.m_ActiveSelf)
                 {
                     return false;
                 }
-                Transform current = m_Transform;
-                while (current != null)
-                {
-                    if (!current.m_GameObject.m_ActiveSelf)
-                    {
-                        return false;
-                    }
-                    current = current.m_Parent;
-                }
-                return true;
             }
-        }
-
-        // Like activeInHierarchy, but the inactive prefab root does not count: used by the
-        // component searches, which in Unity also work on prefab assets.
-        internal bool ActiveForSearch
-        {
-            get
-            {
-                Transform current = m_Transform;
-                while (current != null && !Engine.IsPrefabRootObject(current.m_GameObject))
-                {
-                    if (!current.m_GameObject.m_ActiveSelf)
-                    {
-                        return false;
-                    }
-                    current = current.m_Parent;
-                }
-                return true;
-            }
+            return true;
         }
 
         public void SetActive(bool value)
         {
-            if (m_ActiveSelf == value || m_Destroyed)
+            if (m_ActiveSelf != value && !m_Destroyed)
             {
-                return;
+                bool before = activeInHierarchy;
+                m_ActiveSelf = value;
+                Engine.ActiveStateChanged(this, before, activeInHierarchy);
             }
-            bool before = activeInHierarchy;
-            m_ActiveSelf = value;
-            bool after = activeInHierarchy;
-            Engine.ActiveStateChanged(this, before, after);
         }
-
-        // Used by Instantiate, before any component can have woken.
-        internal void SetActiveSelfRaw(bool value)
-        {
-            m_ActiveSelf = value;
-        }
-
-        // ---- Adding components ----
 
         public T AddComponent<T>() where T : Component
         {
@@ -154,20 +111,6 @@ namespace UnityEngine
             {
                 return m_Transform;
             }
-
-            // Components listed with [RequireComponent] are added first when missing.
-            foreach (object attribute in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                RequireComponent require = (RequireComponent)attribute;
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
-                }
-            }
-
             Component component = AddComponentRaw(componentType);
             if (activeInHierarchy)
             {
@@ -176,8 +119,7 @@ namespace UnityEngine
             return component;
         }
 
-        // Creates and attaches the component without any lifecycle call. Field initializers of
-        // the component run, as they do in Unity.
+        // Creates and attaches the component (field initializers run) without lifecycle calls.
         internal Component AddComponentRaw(Type componentType)
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -185,8 +127,6 @@ namespace UnityEngine
             m_Components.Add(component);
             return component;
         }
-
-        // ---- Getting components ----
 
         public T GetComponent<T>()
         {
@@ -202,20 +142,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
-            foreach (Component component in m_Components)
-            {
-                if (type.IsInstanceOfType(component) && !component.m_Destroyed)
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
+            return m_Components.Find(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
         }
 
         public T[] GetComponents<T>()
@@ -231,130 +158,36 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Component component in m_Components)
-            {
-                if (type.IsInstanceOfType(component) && !component.m_Destroyed)
-                {
-                    result.Add(component);
-                }
-            }
-            return result.ToArray();
-        }
-
-        // Self first, then the children depth-first; only active GameObjects unless asked.
+        // Self first, then the children depth-first; active GameObjects only.
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            foreach (GameObject go in EnumerateHierarchy(includeInactive))
-            {
-                T found = go.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            foreach (GameObject go in EnumerateHierarchy(includeInactive))
-            {
-                Component found = go.GetComponent(type);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            T[] found = GetComponentsInChildren<T>();
+            return found.Length > 0 ? found[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> result = new List<T>();
-            foreach (GameObject go in EnumerateHierarchy(includeInactive))
+            if (!ActiveUpTo(Engine.s_PrefabRoot))
             {
-                result.AddRange(go.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
-        // Self first, then each parent up to the root.
-        public T GetComponentInParent<T>()
-        {
-            Transform current = m_Transform;
-            while (current != null)
-            {
-                T found = current.m_GameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-                current = current.m_Parent;
-            }
-            return default(T);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            Transform current = m_Transform;
-            while (current != null)
-            {
-                Component found = current.m_GameObject.GetComponent(type);
-                if (found != null)
-                {
-                    return found;
-                }
-                current = current.m_Parent;
-            }
-            return null;
-        }
-
-        // Depth-first, parents before children. Inactive objects (and so their children) are
-        // skipped unless includeInactive is set.
-        internal IEnumerable<GameObject> EnumerateHierarchy(bool includeInactive)
-        {
-            if (!includeInactive && !ActiveForSearch)
-            {
-                yield break;
+                return result.ToArray();
             }
             Stack<Transform> pending = new Stack<Transform>();
             pending.Push(m_Transform);
             while (pending.Count > 0)
             {
                 Transform current = pending.Pop();
-                if (current.m_Destroyed)
+                if (current.m_Destroyed || !current.m_GameObject.m_ActiveSelf)
                 {
                     continue;
                 }
-                GameObject go = current.m_GameObject;
-                if (!includeInactive && !go.m_ActiveSelf)
-                {
-                    continue;
-                }
-                yield return go;
+                result.AddRange(current.m_GameObject.GetComponents<T>());
                 for (int i = current.m_Children.Count - 1; i >= 0; i--)
                 {
                     pending.Push(current.m_Children[i]);
                 }
             }
+            return result.ToArray();
         }
     }
 }

@@ -1,51 +1,77 @@
-// Stand-in for Unity's UI graphics (UnityEngine.UI Graphic, MaskableGraphic, Image), written for
-// this project's tests. It is not Unity's code and draws nothing: it holds colour, material and
-// sprite.
+// Stand-in for Unity's UI graphics (UnityEngine.UI), TextMesh Pro's text (TMPro) and navigation
+// (UnityEngine.AI), written for this project. Nothing is drawn: the types hold their settings.
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
+        public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+}
+
+// The plugin has "using UnityEngine.AI;", so the namespace must exist.
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+    }
+}
+
+namespace TMPro
+{
+    public class TMP_FontAsset : ScriptableObject
+    {
+        public int atlasWidth;
+        public int atlasHeight;
+
+        // Default material of the font.
+        public Material material;
+    }
+
+    public enum HorizontalAlignmentOptions
+    {
+        Left = 1,
+        Center = 2,
+        Right = 4
+    }
+
+    public abstract class TMP_Text : Graphic
+    {
         [SerializeField]
-        private Color m_Color = Color.white;
+        private TMP_FontAsset m_fontAsset;
 
-        [SerializeField]
-        private Material m_Material;
+        public string text = "";
+        public Material fontMaterial;
+        public float fontSize = 36f;
+        public float characterSpacing;
+        public float wordSpacing;
+        public Color32 outlineColor = new Color32(0, 0, 0, 255);
+        public float outlineWidth;
+        public HorizontalAlignmentOptions horizontalAlignment = HorizontalAlignmentOptions.Left;
 
-        [SerializeField]
-        private bool m_RaycastTarget = true;
-
-        public virtual Color color
+        // Setting a font also takes the font's material, as TextMesh Pro does.
+        public TMP_FontAsset font
         {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
-
-        public virtual Material material
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
+            get { return m_fontAsset; }
+            set
+            {
+                m_fontAsset = value;
+                if (value != null && value.material != null)
+                {
+                    fontMaterial = value.material;
+                }
+            }
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class TextMeshProUGUI : TMP_Text
     {
-    }
-
-    public class Image : MaskableGraphic
-    {
-        [SerializeField]
-        private Sprite m_Sprite;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
     }
 }
