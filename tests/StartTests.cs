@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using R2API;
 using RoR2;
 using Xunit;
 
@@ -28,6 +31,24 @@ namespace Synergies.Tests
             SurvivorDef beholder = SurvivorCatalog.FindSurvivorDefFromBody(BodyCatalog.FindBodyPrefab("SYBeholderBody"));
             Assert.True(king.hidden);
             Assert.False(beholder.hidden);
+
+            // Every hook of Hook.Hooks() has its subscriber: the game's events and the On hooks.
+            const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic;
+            foreach (var (type, name) in new[] { (typeof(RecalculateStatsAPI), "GetStatCoefficients"), (typeof(HealthComponent), "onCharacterHealServer"),
+                (typeof(DotController), "onDotInflictedServerGlobal"), (typeof(GlobalEventManager), "onCharacterDeathGlobal"), (typeof(Stage), "onStageStartGlobal"),
+                (typeof(EquipmentSlot), "onServerEquipmentActivated"), (typeof(BossGroup), "onBossGroupDefeatedServer") })
+            {
+                Assert.NotNull(type.GetField(name, Static).GetValue(null));
+            }
+            foreach (var (type, name) in new[] { (typeof(On.RoR2.CharacterBody), "OnInventoryChanged"), (typeof(On.RoR2.GlobalEventManager), "OnHitEnemy"),
+                (typeof(On.RoR2.HealthComponent), "TakeDamage"), (typeof(On.RoR2.CharacterBody), "OnOutOfCombatAndDangerServer"), (typeof(On.RoR2.CharacterMaster), "OnBodyDeath"),
+                (typeof(On.RoR2.UI.ItemIcon), "SetItemIndex"), (typeof(On.RoR2.UI.TooltipController), "SetTooltipProvider"), (typeof(On.RoR2.UI.HUD), "Awake"),
+                (typeof(On.RoR2.UI.HUD), "Update"), (typeof(On.RoR2.UI.ItemInventoryDisplay), "UpdateDisplay"), (typeof(On.RoR2.BarrelInteraction), "OnInteractionBegin"),
+                (typeof(On.RoR2.BlastAttack), "Fire"), (typeof(On.RoR2.InfiniteTowerSafeWardController), "RandomizeLocation"), (typeof(On.RoR2.ItemCatalog), "Init") })
+            {
+                object hookList = type.GetField(name + "Hooks", Static).GetValue(null);
+                Assert.NotEmpty((IList)hookList.GetType().GetField("hooks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hookList));
+            }
         }
 
         [Fact]
