@@ -1,5 +1,5 @@
 // Stand-in for Risk of Rain 2's characters: bodies with their stats, buffs and item behaviours,
-// health with barrier and shield, masters with their inventories, teams. It does the plain
+// health with barrier and shield, stuns, masters with their inventories, teams. It does the plain
 // arithmetic the game does; written for this project from what its callers need, not the game's code.
 using System;
 using System.Collections.Generic;
@@ -861,6 +861,11 @@ namespace RoR2
             shield -= fromShield;
             remaining -= fromShield;
             health -= remaining;
+            if (alive && (damageInfo.damageType & DamageType.Stun1s) != 0)
+            {
+                // A stunning hit puts the body's main state machine in a one-second stun.
+                EntityStateMachine.FindByCustomName(gameObject, "Body")?.SetInterruptState(new EntityStates.StunState(), EntityStates.InterruptPriority.Stun);
+            }
             if (!alive)
             {
                 health = 0f;
@@ -901,6 +906,29 @@ namespace RoR2
             {
                 shield = Math.Min(shield + value, fullShield);
             }
+        }
+    }
+}
+
+namespace EntityStates
+{
+    // A stunned body takes no input or skills until the stun ends, then goes back to its main state.
+    public class StunState : BaseState
+    {
+        public float stunDuration = 1f;
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            if (fixedAge >= stunDuration)
+            {
+                outer.SetNextStateToMain();
+            }
+        }
+
+        public override InterruptPriority GetMinimumInterruptPriority()
+        {
+            return InterruptPriority.Frozen;
         }
     }
 }
