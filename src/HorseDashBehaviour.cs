@@ -12,10 +12,9 @@ namespace Synergies
     {
 		private float dashCoeff = 0f;
 		/// <summary>
-		/// Starts at the full length so the first frame of the first dash ends it at once; later
-		/// dashes start from 0.
+		/// Time into the current dash; every dash, the first too, starts from 0.
 		/// </summary>
-		private float duration = 0.15f;
+		private float duration = 0f;
 		private Vector3 blinkVector = Vector3.zero;
 		private bool inBlink;
 		private float stopwatch = 0f;
