@@ -18,7 +18,8 @@ namespace Synergies
     {
         /// <summary>
         /// All hooks are registered here once. Each On hook calls orig before adding its own
-        /// effects, except the blast hook, which changes the radius first.
+        /// effects, except the blast hook, which changes the radius first, and the damage hook,
+        /// whose Adrenaline dodge rejects the hit first.
         /// </summary>
         internal static void Hooks()
         {
@@ -580,6 +581,21 @@ namespace Synergies
 
         private static void HealthComponent_TakeDamage(On.RoR2.HealthComponent.orig_TakeDamage orig, RoR2.HealthComponent self, RoR2.DamageInfo damageInfo)
         {
+            // A sprinting holder of the Adrenaline buff dodges a hit from an attacker. The hit is
+            // rejected before orig, so the game never applies it.
+            if (self.body && damageInfo.attacker && self.body.HasBuff(adrenalineBuff))
+            {
+                if (self.body.isSprinting)
+                {
+                    EffectData effectData = new EffectData()
+                    {
+                        origin = damageInfo.position,
+                        rotation = Util.QuaternionSafeLookRotation((damageInfo.force != Vector3.zero) ? damageInfo.force : UnityEngine.Random.onUnitSphere)
+                    };
+                    EffectManager.SpawnEffect(RoR2.HealthComponent.AssetReferences.bearEffectPrefab, effectData, true);
+                    damageInfo.rejected = true;
+                }
+            }
             orig(self, damageInfo);
 
             if (self)
@@ -682,20 +698,6 @@ namespace Synergies
                                         }
                                     }
                                 }
-                            }
-                        }
-
-                        if (self.body.HasBuff(adrenalineBuff))
-                        {
-                            if (self.body.isSprinting)
-                            {
-                                EffectData effectData = new EffectData()
-                                {
-                                    origin = damageInfo.position,
-                                    rotation = Util.QuaternionSafeLookRotation((damageInfo.force != Vector3.zero) ? damageInfo.force : UnityEngine.Random.onUnitSphere)
-                                };
-                                EffectManager.SpawnEffect(RoR2.HealthComponent.AssetReferences.bearEffectPrefab, effectData, true);
-                                damageInfo.rejected = true;
                             }
                         }
                     }
