@@ -581,9 +581,9 @@ namespace Synergies
 
         private static void HealthComponent_TakeDamage(On.RoR2.HealthComponent.orig_TakeDamage orig, RoR2.HealthComponent self, RoR2.DamageInfo damageInfo)
         {
-            // A sprinting holder of the Adrenaline buff dodges a hit from an attacker. The hit is
+            // A sprinting holder of the Adrenaline buff dodges a hit from a character. The hit is
             // rejected before orig, so the game never applies it.
-            if (self.body && damageInfo.attacker && self.body.HasBuff(adrenalineBuff))
+            if (self.body && damageInfo.attacker && damageInfo.attacker.GetComponent<CharacterBody>() && self.body.HasBuff(adrenalineBuff))
             {
                 if (self.body.isSprinting)
                 {
