@@ -11,10 +11,10 @@ namespace Synergies.Tests
     // Jobs 20-31: each synergy item, given directly, shows its effect through its own code.
     public class MoreEffectTests
     {
-        private static CharacterBody Holder(string item, Vector3 position = default(Vector3))
+        private static CharacterBody Holder(string item)
         {
             Game.NewWorld();
-            CharacterMaster master = Game.Player("CommandoBody", position);
+            CharacterMaster master = Game.Player();
             Game.Give(master, item);
             return master.GetBody();
         }
@@ -24,11 +24,9 @@ namespace Synergies.Tests
             return Game.Monster(new Vector3(x, 0f, z)).GetBody();
         }
 
-        private static DamageInfo Hit(CharacterBody attacker, CharacterBody victim, float damage, float procCoefficient = 1f)
+        private static void Hit(CharacterBody attacker, CharacterBody victim, float damage, float procCoefficient = 1f)
         {
-            var info = new DamageInfo { attacker = attacker.gameObject, damage = damage, procCoefficient = procCoefficient, position = victim.corePosition };
-            GlobalEventManager.DealHit(victim.healthComponent, info);
-            return info;
+            GlobalEventManager.DealHit(victim.healthComponent, new DamageInfo { attacker = attacker.gameObject, damage = damage, procCoefficient = procCoefficient, position = victim.corePosition });
         }
 
         private static void GiveShield(CharacterBody body, float shield)
