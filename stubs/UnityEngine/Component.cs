@@ -48,9 +48,9 @@ namespace UnityEngine
             return m_GameObject.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return m_GameObject.GetComponentInChildren<T>();
+            return m_GameObject.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()

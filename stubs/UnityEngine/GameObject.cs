@@ -158,17 +158,17 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        // Self first, then the children depth-first; active GameObjects only.
-        public T GetComponentInChildren<T>()
+        // Self first, then the children depth-first; active GameObjects only, unless asked.
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T[] found = GetComponentsInChildren<T>();
+            T[] found = GetComponentsInChildren<T>(includeInactive);
             return found.Length > 0 ? found[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> result = new List<T>();
-            if (!ActiveUpTo(Engine.s_PrefabRoot))
+            if (!includeInactive && !ActiveUpTo(Engine.s_PrefabRoot))
             {
                 return result.ToArray();
             }
@@ -177,7 +177,7 @@ namespace UnityEngine
             while (pending.Count > 0)
             {
                 Transform current = pending.Pop();
-                if (current.m_Destroyed || !current.m_GameObject.m_ActiveSelf)
+                if (current.m_Destroyed || !(includeInactive || current.m_GameObject.m_ActiveSelf))
                 {
                     continue;
                 }
