@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Linq;
+using EntityStates.BrotherMonster;
+using R2API;
+using RoR2;
+using RoR2.Projectile;
+using RoR2.Skills;
+using UnityEngine;
+using Xunit;
+
+namespace Synergies.Tests
+{
+    public class SurvivorTests
+    {
+        private static CharacterBody Spawn(string bodyName)
+        {
+            Game.NewWorld();
+            ProjectileManager.fired.Clear();
+            CharacterMaster player = Game.Player(bodyName);
+            Engine.Step(0.02f);
+            return player.GetBody();
+        }
+
+        private static SkillDef[] BeholderSkills => new[] { Survivors.BeholderPrimary, Survivors.BeholderSecondary, Survivors.BeholderUtility, Survivors.BeholderSpecial };
+
+        private static SkillDef[] Skills(CharacterBody body)
+        {
+            SkillLocator s = body.skillLocator;
+            return new[] { s.primary.skillDef, s.secondary.skillDef, s.utility.skillDef, s.special.skillDef };
+        }
+
+        [Fact]
+        public void TheCrownTurnsItsHolderIntoTheKingAndSetsLuck()
+        {
+            CharacterMaster player = Spawn("CommandoBody").master;
+            Game.Give(player, "ITEM_SY_CROWN");
+            Engine.Step(0.02f);
+            Assert.Same(BodyCatalog.FindBodyPrefab("SynergiesKingBody"), player.bodyPrefab);
+            Assert.StartsWith("SynergiesKingBody", player.GetBody().name);
+
+            int gummies = player.gummyClonesSetUp;
+            Game.Give(player, "Clover", 3);
+            Game.Give(player, "LunarBadLuck");
+            Assert.Equal(2f, player.luck);
+            Assert.Equal(gummies + 2, player.gummyClonesSetUp);
+        }
+
+        [Fact]
+        public void TheEyeballGivesTheBeholderSkillsThenItsBody()
+        {
+            CharacterBody body = Spawn("CommandoBody");
+            CharacterMaster player = body.master;
+            Game.Give(player, "ITEM_SY_EYEBALL");
+            Assert.Equal(BeholderSkills, Skills(body));
+            Engine.Step(0.02f);
+            Assert.Same(BodyCatalog.FindBodyPrefab("SYBeholderBody"), player.bodyPrefab);
+            Assert.Equal("SY_BEHOLDER_NAME", player.GetBody().baseNameToken);
+
+            // The King keeps its own skills and its body.
+            CharacterBody king = Spawn("SynergiesKingBody");
+            SkillDef[] kingSkills = Skills(king);
+            Game.Give(king.master, "ITEM_SY_EYEBALL");
+            Engine.Step(0.02f);
+            Assert.Same(king, king.master.GetBody());
+            Assert.Equal(kingSkills, Skills(king));
+        }
+
+        [Fact]
+        public void TheBeholderIsBuiltAndItsSkillsFire()
+        {
+            CharacterBody body = Spawn("SYBeholderBody");
+            Assert.Equal(95f, body.maxHealth);
+            Assert.Equal(12f, body.damage);
+            Assert.Equal("ModelBase", body.modelLocator.modelTransform.parent.name);
+            Assert.Single(body.modelLocator.modelTransform.GetComponent<ModelSkinController>().skins);
+            Assert.Same(body.healthComponent, body.modelLocator.modelTransform.GetComponent<HurtBoxGroup>().mainHurtBox.healthComponent);
+            Assert.Equal(BeholderSkills, Skills(body));
+            Assert.Same(BodyCatalog.FindBodyPrefab("SYBeholderBody"), MasterCatalog.FindMasterPrefab("SYBeholderMaster").GetComponent<CharacterMaster>().bodyPrefab);
+            CharacterBody monster = Game.Monster(new Vector3(0f, 0f, 1.5f)).GetBody();
+            monster.healthComponent.health = 5000f;
+            body.baseCrit = 0f;
+            body.RecalculateStats();
+
+            // Primary: 20 bolts of 50% as its state ends.
+            Assert.True(body.skillLocator.primary.ExecuteIfReady());
+            Engine.Step(0.5f);
+            Assert.Empty(ProjectileManager.fired);
+            Engine.Step(0.2f);
+            Assert.Equal(20, ProjectileManager.fired.Count(f => f.Value.projectilePrefab == Prefabs.beholderPrimaryProjectile && f.Value.damage == 6f));
+
+            // Each bolt strikes the monster, each third stack bursts for 8% of its 110 full health.
+            Assert.Equal(5000f - 20 * 6f - 6 * 8.8f, monster.healthComponent.health, 2);
+
+            // Secondary: one 260% projectile at once, spending a charge.
+            ProjectileManager.fired.Clear();
+            Assert.True(body.skillLocator.secondary.ExecuteIfReady());
+            Engine.Step(0.02f);
+            Assert.Equal(1, body.skillLocator.secondary.stock);
+            Assert.Equal(Prefabs.beholderSecondaryProjectile, ProjectileManager.fired[0].Value.projectilePrefab);
+            Assert.Equal(12f * 2.6f, ProjectileManager.fired[0].Value.damage, 3);
+            Assert.Equal(5, ProjectileManager.fired.Count);
+
+            // Utility: the rift drops on the aimed ground point on a primary press, 400% with slow.
+            ProjectileManager.fired.Clear();
+            body.inputBank.aimDirection = new Vector3(0f, -1f, 1f);
+            Assert.True(body.skillLocator.utility.ExecuteIfReady());
+            Engine.Step(0.1f);
+            Assert.Empty(ProjectileManager.fired);
+            body.inputBank.skill1.down = true;
+            Engine.Step(0.02f);
+            body.inputBank.skill1.down = false;
+            FireProjectileInfo rift = ProjectileManager.fired.Single().Value;
+            Assert.Same(Prefabs.beholderUtilityAreaDot, rift.projectilePrefab);
+            Assert.Equal(48f, rift.damage);
+            Assert.Equal(DamageType.SlowOnHit, rift.damageTypeOverride);
+            Assert.True(Vector3.Distance(new Vector3(0f, 0f, 1.66f), rift.position) < 0.001f);
+
+            // Special: 4 s of laser with the shield; damage hits each 0.16 s, empty ones each 0.62 s.
+            var hits = new List<DamageInfo>();
+            On.RoR2.GlobalEventManager.hook_OnHitEnemy record = (orig, self, info, victim) =>
+            {
+                orig(self, info, victim);
+                hits.Add(info);
+            };
+            On.RoR2.GlobalEventManager.OnHitEnemy += record;
+            try
+            {
+                body.inputBank.aimDirection = Vector3.forward;
+                Assert.True(body.skillLocator.special.ExecuteIfReady());
+                Engine.Step(0.02f);
+                Transform eye = body.modelLocator.modelTransform.GetComponent<ChildLocator>().FindChild("EyeCenter");
+                Transform laserEnd = eye.GetChild(0).Find("LaserEnd");
+                Assert.NotNull(body.GetComponentInChildren<NetworkedBodyAttachment>());
+                Assert.True(Vector3.Distance(new Vector3(0f, 1.66f, 80f), laserEnd.position) < 0.001f);
+                body.inputBank.aimDirection = new Vector3(0f, -1f, 1f);
+                Engine.Step(0.02f);
+                Assert.True(Vector3.Distance(new Vector3(0f, 0f, 1.66f), laserEnd.position) < 0.001f);
+                body.inputBank.aimDirection = Vector3.forward;
+                Engine.Step(4f);
+                Assert.Equal(25, hits.Count(h => h.inflictor == body.gameObject && h.damageType == DamageType.PercentIgniteOnHit));
+                Assert.Equal(6, hits.Count(h => h.inflictor == body.gameObject && h.damageType == DamageType.BypassBlock));
+                Assert.Null(body.GetComponentInChildren<NetworkedBodyAttachment>());
+                Assert.Equal(0, eye.childCount);
+            }
+            finally
+            {
+                On.RoR2.GlobalEventManager.OnHitEnemy -= record;
+            }
+        }
+    }
+}
