@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using EntityStates.BrotherMonster;
 using R2API;
@@ -145,6 +148,71 @@ namespace Synergies.Tests
             finally
             {
                 On.RoR2.GlobalEventManager.OnHitEnemy -= record;
+            }
+        }
+
+        private static void Bolt(CharacterBody owner)
+        {
+            ProjectileManager.instance.FireProjectile(new FireProjectileInfo { projectilePrefab = Prefabs.beholderPrimaryProjectile, owner = owner.gameObject, position = Vector3.up, rotation = Quaternion.identity, damage = 1f });
+        }
+
+        [Fact]
+        public void ThreeStacksBurstAndABurstKillResetsTheSpecial()
+        {
+            CharacterBody body = Spawn("SYBeholderBody");
+            CharacterBody monster = Game.Monster(new Vector3(0f, 0f, 5f)).GetBody();
+            Bolt(body);
+            Bolt(body);
+            Assert.Equal(2, monster.GetBuffCount(Prefabs.beholderPassive));
+            Bolt(body);
+            Assert.Equal(0, monster.GetBuffCount(Prefabs.beholderPassive));
+            Assert.Equal(110f - 3f - 8.8f, monster.healthComponent.health, 3);
+
+            Assert.True(body.skillLocator.special.ExecuteIfReady());
+            Assert.Equal(0, body.skillLocator.special.stock);
+            monster.healthComponent.health = 10f;
+            Bolt(body);
+            Bolt(body);
+            Bolt(body);
+            Assert.False(monster.healthComponent.alive);
+            Assert.Equal(1, body.skillLocator.special.stock);
+        }
+
+        [Fact]
+        public void TheKingQuickStepsAndSmashes()
+        {
+            CharacterBody king = Spawn("SynergiesKingBody");
+            GenericSkill step = king.skillLocator.utility;
+            EntityStateMachine machine = EntityStateMachine.FindByCustomName(king.gameObject, "Body");
+            Assert.Equal(2, step.stock);
+            Assert.True(step.ExecuteIfReady());
+            Engine.Step(0.02f);
+            Assert.IsType<SlideIntroState>(machine.state);
+            Assert.Equal(1, step.stock);
+
+            // The smash starts empty and is ready after its 12 s.
+            Engine.Step(12f);
+            Assert.True(king.skillLocator.special.ExecuteIfReady());
+            Engine.Step(0.02f);
+            Assert.IsType<EnterSkyLeap>(machine.state);
+        }
+
+        [Fact]
+        public void TheConfigListsMithrixAndHidesTheBeholder()
+        {
+            // Another start, in its own process, with both switches turned over.
+            string dir = Path.Combine(Path.GetTempPath(), "synergies-list-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "BepInEx", "config"));
+            File.WriteAllText(Path.Combine(dir, "BepInEx", "config", Synergies.ModGuid + ".cfg"), "[Faded Crown]\nPlayable Mithrix = true\n[Eye of the Beholder]\nPlayable Beholder = false\n");
+            foreach (var (survivor, exitCode) in new[] { ("Mithrix", 0), ("Beholder", 1) })
+            {
+                var start = new ProcessStartInfo("dotnet", "\"" + typeof(Example.Program).Assembly.Location + "\" --survivor " + survivor) { WorkingDirectory = dir, RedirectStandardOutput = true };
+                using (Process process = Process.Start(start))
+                {
+                    process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                    Assert.Equal(exitCode, process.ExitCode);
+                }
             }
         }
     }
