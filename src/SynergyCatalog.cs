@@ -25,7 +25,7 @@ namespace Synergies
                 Debug.LogWarning($"{Utils.SynergyDebugKey}SynergyDef is null.");
                 return;
             }
-            if (def.name == null)
+            if (string.IsNullOrEmpty(def.name))
             {
                 Debug.LogWarning($"{Utils.SynergyDebugKey}SynergyDef doesn't have a name. Ignoring.");
                 return;
