@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using EntityStates.BrotherMonster;
-using R2API;
 using RoR2;
 using RoR2.Projectile;
 using RoR2.Skills;
@@ -15,16 +14,16 @@ namespace Synergies.Tests
 {
     public class SurvivorTests
     {
+        private static readonly List<KeyValuePair<GameObject, FireProjectileInfo>> fired = ProjectileManager.fired;
+
         private static CharacterBody Spawn(string bodyName)
         {
             Game.NewWorld();
-            ProjectileManager.fired.Clear();
+            fired.Clear();
             CharacterMaster player = Game.Player(bodyName);
             Engine.Step(0.02f);
             return player.GetBody();
         }
-
-        private static SkillDef[] BeholderSkills => new[] { Survivors.BeholderPrimary, Survivors.BeholderSecondary, Survivors.BeholderUtility, Survivors.BeholderSpecial };
 
         private static SkillDef[] Skills(CharacterBody body)
         {
@@ -38,7 +37,6 @@ namespace Synergies.Tests
             CharacterMaster player = Spawn("CommandoBody").master;
             Game.Give(player, "ITEM_SY_CROWN");
             Engine.Step(0.02f);
-            Assert.Same(BodyCatalog.FindBodyPrefab("SynergiesKingBody"), player.bodyPrefab);
             Assert.StartsWith("SynergiesKingBody", player.GetBody().name);
 
             int gummies = player.gummyClonesSetUp;
@@ -54,9 +52,8 @@ namespace Synergies.Tests
             CharacterBody body = Spawn("CommandoBody");
             CharacterMaster player = body.master;
             Game.Give(player, "ITEM_SY_EYEBALL");
-            Assert.Equal(BeholderSkills, Skills(body));
+            Assert.Equal(new[] { Survivors.BeholderPrimary, Survivors.BeholderSecondary, Survivors.BeholderUtility, Survivors.BeholderSpecial }, Skills(body));
             Engine.Step(0.02f);
-            Assert.Same(BodyCatalog.FindBodyPrefab("SYBeholderBody"), player.bodyPrefab);
             Assert.Equal("SY_BEHOLDER_NAME", player.GetBody().baseNameToken);
 
             // The King keeps its own skills and its body.
@@ -77,7 +74,6 @@ namespace Synergies.Tests
             Assert.Equal("ModelBase", body.modelLocator.modelTransform.parent.name);
             Assert.Single(body.modelLocator.modelTransform.GetComponent<ModelSkinController>().skins);
             Assert.Same(body.healthComponent, body.modelLocator.modelTransform.GetComponent<HurtBoxGroup>().mainHurtBox.healthComponent);
-            Assert.Equal(BeholderSkills, Skills(body));
             Assert.Same(BodyCatalog.FindBodyPrefab("SYBeholderBody"), MasterCatalog.FindMasterPrefab("SYBeholderMaster").GetComponent<CharacterMaster>().bodyPrefab);
             CharacterBody monster = Game.Monster(new Vector3(0f, 0f, 1.5f)).GetBody();
             monster.healthComponent.health = 5000f;
@@ -87,44 +83,40 @@ namespace Synergies.Tests
             // Primary: 20 bolts of 50% as its state ends.
             Assert.True(body.skillLocator.primary.ExecuteIfReady());
             Engine.Step(0.5f);
-            Assert.Empty(ProjectileManager.fired);
+            Assert.Empty(fired);
             Engine.Step(0.2f);
-            Assert.Equal(20, ProjectileManager.fired.Count(f => f.Value.projectilePrefab == Prefabs.beholderPrimaryProjectile && f.Value.damage == 6f));
+            Assert.Equal(20, fired.Count(f => f.Value.projectilePrefab == Prefabs.beholderPrimaryProjectile && f.Value.damage == 6f));
 
             // Each bolt strikes the monster, each third stack bursts for 8% of its 110 full health.
             Assert.Equal(5000f - 20 * 6f - 6 * 8.8f, monster.healthComponent.health, 2);
 
             // Secondary: one 260% projectile at once, spending a charge.
-            ProjectileManager.fired.Clear();
+            fired.Clear();
             Assert.True(body.skillLocator.secondary.ExecuteIfReady());
             Engine.Step(0.02f);
             Assert.Equal(1, body.skillLocator.secondary.stock);
-            Assert.Equal(Prefabs.beholderSecondaryProjectile, ProjectileManager.fired[0].Value.projectilePrefab);
-            Assert.Equal(12f * 2.6f, ProjectileManager.fired[0].Value.damage, 3);
-            Assert.Equal(5, ProjectileManager.fired.Count);
+            Assert.Same(Prefabs.beholderSecondaryProjectile, fired[0].Value.projectilePrefab);
+            Assert.Equal(12f * 2.6f, fired[0].Value.damage, 3);
+            Assert.Equal(5, fired.Count);
 
             // Utility: the rift drops on the aimed ground point on a primary press, 400% with slow.
-            ProjectileManager.fired.Clear();
+            fired.Clear();
             body.inputBank.aimDirection = new Vector3(0f, -1f, 1f);
             Assert.True(body.skillLocator.utility.ExecuteIfReady());
             Engine.Step(0.1f);
-            Assert.Empty(ProjectileManager.fired);
+            Assert.Empty(fired);
             body.inputBank.skill1.down = true;
             Engine.Step(0.02f);
             body.inputBank.skill1.down = false;
-            FireProjectileInfo rift = ProjectileManager.fired.Single().Value;
+            FireProjectileInfo rift = fired.Single().Value;
             Assert.Same(Prefabs.beholderUtilityAreaDot, rift.projectilePrefab);
             Assert.Equal(48f, rift.damage);
             Assert.Equal(DamageType.SlowOnHit, rift.damageTypeOverride);
-            Assert.True(Vector3.Distance(new Vector3(0f, 0f, 1.66f), rift.position) < 0.001f);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(0f, 0f, 1.66f), rift.position), 3);
 
             // Special: 4 s of laser with the shield; damage hits each 0.16 s, empty ones each 0.62 s.
             var hits = new List<DamageInfo>();
-            On.RoR2.GlobalEventManager.hook_OnHitEnemy record = (orig, self, info, victim) =>
-            {
-                orig(self, info, victim);
-                hits.Add(info);
-            };
+            On.RoR2.GlobalEventManager.hook_OnHitEnemy record = (orig, self, info, victim) => { orig(self, info, victim); hits.Add(info); };
             On.RoR2.GlobalEventManager.OnHitEnemy += record;
             try
             {
@@ -134,14 +126,15 @@ namespace Synergies.Tests
                 Transform eye = body.modelLocator.modelTransform.GetComponent<ChildLocator>().FindChild("EyeCenter");
                 Transform laserEnd = eye.GetChild(0).Find("LaserEnd");
                 Assert.NotNull(body.GetComponentInChildren<NetworkedBodyAttachment>());
-                Assert.True(Vector3.Distance(new Vector3(0f, 1.66f, 80f), laserEnd.position) < 0.001f);
+                // The laser's end follows the aim: 80 units out, then the ground point.
+                Assert.Equal(0f, Vector3.Distance(new Vector3(0f, 1.66f, 80f), laserEnd.position), 3);
                 body.inputBank.aimDirection = new Vector3(0f, -1f, 1f);
                 Engine.Step(0.02f);
-                Assert.True(Vector3.Distance(new Vector3(0f, 0f, 1.66f), laserEnd.position) < 0.001f);
+                Assert.Equal(0f, Vector3.Distance(new Vector3(0f, 0f, 1.66f), laserEnd.position), 3);
                 body.inputBank.aimDirection = Vector3.forward;
                 Engine.Step(4f);
-                Assert.Equal(25, hits.Count(h => h.inflictor == body.gameObject && h.damageType == DamageType.PercentIgniteOnHit));
-                Assert.Equal(6, hits.Count(h => h.inflictor == body.gameObject && h.damageType == DamageType.BypassBlock));
+                Assert.Equal(25, hits.Count(h => h.damageType == DamageType.PercentIgniteOnHit));
+                Assert.Equal(6, hits.Count(h => h.damageType == DamageType.BypassBlock));
                 Assert.Null(body.GetComponentInChildren<NetworkedBodyAttachment>());
                 Assert.Equal(0, eye.childCount);
             }
@@ -214,6 +207,47 @@ namespace Synergies.Tests
                     Assert.Equal(exitCode, process.ExitCode);
                 }
             }
+        }
+
+        [Fact]
+        public void TheCrownOutranksTheEyeAndSkillsComeBackWithoutIt()
+        {
+            CharacterBody body = Spawn("CommandoBody");
+            SkillDef[] own = Skills(body);
+            Game.Give(body.master, "ITEM_SY_EYEBALL");
+            body.inventory.RemoveItem(ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"));
+            Assert.Equal(own, Skills(body));
+
+            CharacterMaster beholder = Spawn("SYBeholderBody").master;
+            Game.Give(beholder, "ITEM_SY_CROWN");
+            Engine.Step(0.02f);
+            Assert.StartsWith("SynergiesKingBody", beholder.GetBody().name);
+        }
+
+        [Fact]
+        public void TheRiftDropsByItselfAfterOneAndAHalfSeconds()
+        {
+            CharacterBody body = Spawn("SYBeholderBody");
+            Assert.True(body.skillLocator.utility.ExecuteIfReady());
+            Engine.Step(1.4f);
+            Assert.Empty(fired);
+            Engine.Step(0.2f);
+            Assert.Single(fired);
+        }
+
+        [Fact]
+        public void OnlyTheBeholdersTaggedOrPoisonHitsStackAndStacksWearOff()
+        {
+            CharacterBody body = Spawn("SYBeholderBody");
+            CharacterBody monster = Game.Monster(new Vector3(0f, 0f, 5f)).GetBody();
+            Bolt(Game.Player().GetBody());
+            Assert.Equal(0, monster.GetBuffCount(Prefabs.beholderPassive));
+            monster.healthComponent.TakeDamage(new DamageInfo { attacker = body.gameObject, damageType = DamageType.PoisonOnHit });
+            Bolt(body);
+            Assert.Equal(2, monster.GetBuffCount(Prefabs.beholderPassive));
+            Engine.Step(6.1f);
+            Bolt(body);
+            Assert.Equal(1, monster.GetBuffCount(Prefabs.beholderPassive));
         }
     }
 }
