@@ -75,6 +75,13 @@ namespace UnityEngine
         }
 
         // A direct child by name; "a/b" walks down one name per level.
+        public int childCount => m_Children.Count;
+
+        public Transform GetChild(int index)
+        {
+            return m_Children[index];
+        }
+
         public Transform Find(string n)
         {
             Transform current = this;

@@ -54,6 +54,11 @@ namespace UnityEngine
         // Zero for a (nearly) zero vector.
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            return (a - b).magnitude;
+        }
+
         public static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
