@@ -107,10 +107,6 @@ namespace BepInEx.Configuration
         public string ConfigFilePath { get; }
         public bool SaveOnConfigSet { get; set; } = true;
 
-        public ConfigFile(string configPath, bool saveOnInit) : this(configPath, saveOnInit, null)
-        {
-        }
-
         public ConfigFile(string configPath, bool saveOnInit, BepInPlugin ownerMetadata)
         {
             ConfigFilePath = Path.GetFullPath(configPath);
@@ -128,11 +124,6 @@ namespace BepInEx.Configuration
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
         {
             return Bind(new ConfigDefinition(section, key), defaultValue, new ConfigDescription(description));
-        }
-
-        public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, ConfigDescription configDescription = null)
-        {
-            return Bind(new ConfigDefinition(section, key), defaultValue, configDescription);
         }
 
         public ConfigEntry<T> Bind<T>(ConfigDefinition definition, T defaultValue, ConfigDescription configDescription = null)
@@ -161,12 +152,6 @@ namespace BepInEx.Configuration
             }
             return entry;
         }
-
-        public bool ContainsKey(ConfigDefinition key) => entries.ContainsKey(key);
-
-        public ConfigEntryBase this[ConfigDefinition key] => entries[key];
-
-        public int Count => entries.Count;
 
         internal void OnSettingChanged()
         {

@@ -96,8 +96,6 @@ namespace R2API
                 }
             }
 
-            public bool Has(ModdedDamageType damageType) => held.Contains(damageType.index);
-
             public void CopyTo(DamageInfo damageInfo)
             {
                 foreach (int index in held)
@@ -154,20 +152,9 @@ namespace R2API
         {
             SkinDef skinDef = ScriptableObject.CreateInstance<SkinDef>();
             skinDef.name = skin.Name;
-            skinDef.nameToken = skin.NameToken;
-            skinDef.icon = skin.Icon;
-            skinDef.rootObject = skin.RootObject;
-            skinDef.baseSkins = skin.BaseSkins;
-            skinDef.unlockableDef = skin.UnlockableDef;
-            skinDef.rendererInfos = skin.RendererInfos;
-            skinDef.meshReplacements = skin.MeshReplacements;
-            skinDef.gameObjectActivations = skin.GameObjectActivations;
-            skinDef.projectileGhostReplacements = skin.ProjectileGhostReplacements;
-            skinDef.minionSkinReplacements = skin.MinionSkinReplacements;
             return skinDef;
         }
 
-        // A 2x2 icon of the four colours.
         public static Sprite CreateSkinIcon(Color top, Color right, Color bottom, Color left)
         {
             var texture = new Texture2D(2, 2);
@@ -187,12 +174,6 @@ namespace R2API
         {
             limits.Add(getDeployableSameSlotLimit);
             return (DeployableSlot)((int)DeployableSlot.Count + limits.Count - 1);
-        }
-
-        public static int GetLimit(DeployableSlot slot, CharacterMaster master)
-        {
-            int index = (int)slot - (int)DeployableSlot.Count;
-            return index >= 0 && index < limits.Count ? limits[index](master, 1) : int.MaxValue;
         }
     }
 }

@@ -28,8 +28,7 @@ namespace RoR2
         VoidTier1,
         VoidTier2,
         VoidTier3,
-        VoidBoss,
-        AssignedAtRuntime
+        VoidBoss
     }
 
     public enum BuffIndex
@@ -45,8 +44,7 @@ namespace RoR2
     public enum HullClassification
     {
         Human,
-        Golem,
-        BeetleQueen
+        Golem
     }
 
     public class ItemDef : ScriptableObject
@@ -78,15 +76,12 @@ namespace RoR2
     {
         public enum PickupRules
         {
-            Default,
-            ConfirmFirst,
-            ConfirmAll
+            Default
         }
 
         public ItemTier tier;
         public Texture bgIconTexture;
         public ColorCatalog.ColorIndex colorIndex;
-        public ColorCatalog.ColorIndex darkColorIndex;
         public bool isDroppable = true;
         public bool canScrap = true;
         public bool canRestack = true;
@@ -105,15 +100,12 @@ namespace RoR2
 
     public class EliteDef : ScriptableObject
     {
-        public EquipmentDef eliteEquipmentDef;
     }
 
     public class EquipmentDef : ScriptableObject
     {
         public EquipmentIndex equipmentIndex = EquipmentIndex.None;
-        public string nameToken;
         public float cooldown = 45f;
-        public BuffDef passiveBuffDef;
     }
 
     public class UnlockableDef : ScriptableObject
@@ -235,32 +227,21 @@ namespace RoR2
     {
         public enum ColorIndex
         {
-            None,
             Tier1Item,
             Tier2Item,
             Tier3Item,
             LunarItem,
-            Equipment,
-            Interactable,
-            Teleporter,
-            Money,
             Blood,
             BossItem,
-            VoidItem,
-            Count
+            VoidItem
         }
 
         private static readonly Color32[] colors =
         {
-            new Color32(0, 0, 0, 0),
             new Color32(255, 255, 255, 255),
             new Color32(119, 255, 23, 255),
             new Color32(231, 84, 58, 255),
             new Color32(48, 127, 255, 255),
-            new Color32(255, 128, 0, 255),
-            new Color32(235, 232, 122, 255),
-            new Color32(231, 84, 58, 255),
-            new Color32(239, 235, 26, 255),
             new Color32(206, 0, 0, 255),
             new Color32(255, 235, 4, 255),
             new Color32(237, 127, 205, 255),
@@ -305,12 +286,6 @@ namespace RoR2
         {
             return ContentManager.bodyPrefabs.LastOrDefault(b => b && b.name == bodyName);
         }
-
-        public static GameObject FindBodyPrefab(GameObject bodyObject)
-        {
-            string name = bodyObject.name.Replace("(Clone)", "");
-            return FindBodyPrefab(name);
-        }
     }
 
     public static class MasterCatalog
@@ -323,8 +298,6 @@ namespace RoR2
 
     public static class SurvivorCatalog
     {
-        public static IEnumerable<SurvivorDef> allSurvivorDefs => ContentManager.survivorDefs;
-
         public static SurvivorDef FindSurvivorDefFromBody(GameObject bodyPrefab)
         {
             return ContentManager.survivorDefs.FirstOrDefault(s => s.bodyPrefab == bodyPrefab);
@@ -335,15 +308,8 @@ namespace RoR2
     {
         public class Node
         {
-            public readonly string name;
-            public readonly bool isFolder;
-            public Node parent;
-
             public Node(string name, bool isFolder, Node parent = null)
             {
-                this.name = name;
-                this.isFolder = isFolder;
-                this.parent = parent;
             }
         }
     }
@@ -371,7 +337,5 @@ namespace RoR2.ExpansionManagement
     {
         public string nameToken;
         public string descriptionToken;
-        public Sprite iconSprite;
-        public Sprite disabledIconSprite;
     }
 }

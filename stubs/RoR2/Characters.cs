@@ -17,8 +17,6 @@ namespace RoR2
         Neutral,
         Player,
         Monster,
-        Lunar,
-        Void,
         Count
     }
 
@@ -126,7 +124,6 @@ namespace RoR2
         public readonly List<ItemIndex> itemAcquisitionOrder = new List<ItemIndex>();
         [SerializeField]
         private EquipmentIndex _currentEquipmentIndex = EquipmentIndex.None;
-        // Seconds until the active equipment is ready again.
         public float equipmentCooldown;
 
         public event Action onInventoryChanged;
@@ -176,11 +173,6 @@ namespace RoR2
             onInventoryChanged?.Invoke();
         }
 
-        public void RemoveItem(ItemDef itemDef, int count = 1)
-        {
-            RemoveItem(itemDef ? itemDef.itemIndex : ItemIndex.None, count);
-        }
-
         public int GetItemCount(ItemIndex itemIndex)
         {
             int i = (int)itemIndex;
@@ -212,7 +204,6 @@ namespace RoR2
 
     public class PlayerCharacterMasterController : MonoBehaviour
     {
-        public CharacterMaster master => GetComponent<CharacterMaster>();
     }
 
     public class Deployable : MonoBehaviour
@@ -222,10 +213,6 @@ namespace RoR2
 
     public enum DeployableSlot
     {
-        EngiMine,
-        EngiTurret,
-        BeetleGuardAlly,
-        RoboBallMini,
         Count
     }
 
@@ -307,7 +294,6 @@ namespace RoR2
             return SpawnBody(footPosition, rotation);
         }
 
-        // Respawns the master as the named body where it stands.
         public void TransformBody(string bodyName)
         {
             GameObject prefab = BodyCatalog.FindBodyPrefab(bodyName);
@@ -364,19 +350,12 @@ namespace RoR2
         [Flags]
         public enum BodyFlags
         {
-            None = 0,
-            IgnoreFallDamage = 1,
-            Mechanical = 2,
-            Masterless = 4,
-            ImmuneToGoo = 8,
             ImmuneToExecutes = 16
         }
 
-        // The base class of the behaviours that items give a body.
         public class ItemBehavior : MonoBehaviour
         {
             public CharacterBody body;
-            public int stack;
 
             protected virtual void Awake()
             {
@@ -432,9 +411,7 @@ namespace RoR2
         public float level = 1f;
         public float maxHealth;
         public float maxShield;
-        public float regen;
         public float moveSpeed;
-        public float acceleration;
         public float jumpPower;
         public float damage;
         public float attackSpeed;
@@ -546,9 +523,7 @@ namespace RoR2
             float previousMaxHealth = maxHealth;
             maxHealth = (baseMaxHealth + levelMaxHealth * levelBonus) * (1f + boostHp + args.healthMultAdd);
             maxShield = baseMaxShield + levelMaxShield * levelBonus + args.baseShieldAdd;
-            regen = baseRegen + levelRegen * levelBonus;
             moveSpeed = (baseMoveSpeed + levelMoveSpeed * levelBonus) * (1f + args.moveSpeedMultAdd) * (_isSprinting ? sprintingSpeedMultiplier : 1f);
-            acceleration = baseAcceleration;
             jumpPower = baseJumpPower + levelJumpPower * levelBonus;
             damage = (baseDamage + levelDamage * levelBonus) * (1f + boostDamage + args.damageMultAdd);
             attackSpeed = baseAttackSpeed + levelAttackSpeed * levelBonus;
@@ -703,16 +678,6 @@ namespace RoR2
             }
         }
 
-        public void RemoveBuff(BuffIndex buffIndex) => RemoveBuff(buffIndex, true);
-
-        public void RemoveBuff(BuffDef buffDef)
-        {
-            if (buffDef)
-            {
-                RemoveBuff(buffDef.buffIndex);
-            }
-        }
-
         // A stackable buff gains a stack with its own timer; another one has its timer refreshed.
         public void AddTimedBuff(BuffDef buffDef, float duration)
         {
@@ -730,11 +695,6 @@ namespace RoR2
             AddBuff(buffDef.buffIndex);
         }
 
-        public void AddTimedBuff(BuffIndex buffIndex, float duration)
-        {
-            AddTimedBuff(BuffCatalog.GetBuffDef(buffIndex), duration);
-        }
-
         public void ClearTimedBuffs(BuffIndex buffIndex)
         {
             for (int i = timedBuffs.Count - 1; i >= 0; i--)
@@ -748,15 +708,6 @@ namespace RoR2
             RecalculateStats();
         }
 
-        public void ClearTimedBuffs(BuffDef buffDef)
-        {
-            if (buffDef)
-            {
-                ClearTimedBuffs(buffDef.buffIndex);
-            }
-        }
-
-        // Adds, updates or removes the item behaviour for a stack count.
         public T AddItemBehavior<T>(int stack) where T : ItemBehavior
         {
             T behavior = GetComponent<T>();
@@ -767,7 +718,6 @@ namespace RoR2
                     behavior = gameObject.AddComponent<T>();
                     behavior.body = this;
                 }
-                behavior.stack = stack;
                 return behavior;
             }
             if (behavior)
@@ -869,7 +819,7 @@ namespace RoR2
             if (!alive)
             {
                 health = 0f;
-                var report = new DamageReport(damageInfo, this, damage);
+                var report = new DamageReport(damageInfo);
                 GlobalEventManager.RaiseCharacterDeath(report);
                 if (body && body.master)
                 {
@@ -879,7 +829,6 @@ namespace RoR2
             }
         }
 
-        // Raises onCharacterHealServer with the amount asked and returns what was healed.
         public float Heal(float amount, ProcChainMask procChainMask, bool nonRegen = true)
         {
             if (!alive || amount <= 0f)

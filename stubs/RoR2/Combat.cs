@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using R2API;
 using UnityEngine;
 
 namespace RoR2
@@ -14,40 +13,28 @@ namespace RoR2
     public enum DamageType
     {
         Generic = 0,
-        NonLethal = 1,
         BypassArmor = 2,
-        ResetCooldownsOnKill = 4,
         SlowOnHit = 8,
         Stun1s = 16,
         IgniteOnHit = 32,
         PoisonOnHit = 64,
         BypassBlock = 128,
         DoT = 256,
-        PercentIgniteOnHit = 512,
-        BleedOnHit = 1024
+        PercentIgniteOnHit = 512
     }
 
     public enum DamageColorIndex
     {
         Default,
-        Poison,
-        CritHeal,
         Item,
-        WeakPoint,
-        Heal,
-        DeathMark,
-        Bleed
+        DeathMark
     }
 
     public enum ProcType
     {
-        Behemoth,
-        Missile,
         HealOnHit,
         RepeatHeal,
-        FatalHeal,
-        BleedOnHit,
-        Count
+        FatalHeal
     }
 
     public struct ProcChainMask
@@ -67,10 +54,7 @@ namespace RoR2
 
     public enum AttackerFiltering
     {
-        Default,
-        AlwaysHit,
-        NeverHitSelf,
-        AlwaysHitSelf
+        Default
     }
 
     public class DamageInfo
@@ -91,26 +75,16 @@ namespace RoR2
     public class DamageReport
     {
         public readonly DamageInfo damageInfo;
-        public readonly HealthComponent victim;
-        public readonly float damageDealt;
 
-        public DamageReport(DamageInfo damageInfo, HealthComponent victim, float damageDealt)
+        public DamageReport(DamageInfo damageInfo)
         {
             this.damageInfo = damageInfo;
-            this.victim = victim;
-            this.damageDealt = damageDealt;
             attacker = damageInfo.attacker;
             attackerBody = attacker ? attacker.GetComponent<CharacterBody>() : null;
-            attackerMaster = attackerBody ? attackerBody.master : null;
-            victimBody = victim ? victim.body : null;
-            victimMaster = victimBody ? victimBody.master : null;
         }
 
         public GameObject attacker { get; }
         public CharacterBody attackerBody { get; }
-        public CharacterMaster attackerMaster { get; }
-        public CharacterBody victimBody { get; }
-        public CharacterMaster victimMaster { get; }
     }
 
     public class GlobalEventManager : MonoBehaviour
@@ -151,10 +125,7 @@ namespace RoR2
     {
         public enum DamageModifier
         {
-            Normal,
-            SniperTarget,
-            Weak,
-            Barrier
+            Normal
         }
 
         // How far from a line a hurt box may stand and still be struck by it.
@@ -169,8 +140,6 @@ namespace RoR2
         public short indexInGroup = -1;
 
         public TeamIndex teamIndex => healthComponent && healthComponent.body && healthComponent.body.teamComponent ? healthComponent.body.teamComponent.teamIndex : TeamIndex.None;
-
-        public static IReadOnlyList<HurtBox> readOnlyHurtBoxes => enabledHurtBoxes;
 
         private void OnEnable()
         {
@@ -218,21 +187,18 @@ namespace RoR2
         public enum FalloffModel
         {
             None,
-            Linear,
-            SweetSpot
+            Linear
         }
 
         public struct HitPoint
         {
             public HurtBox hurtBox;
             public Vector3 hitPosition;
-            public float distanceSqr;
         }
 
         public struct Result
         {
             public int hitCount;
-            public HitPoint[] hitPoints;
         }
 
         public GameObject attacker;
@@ -256,11 +222,10 @@ namespace RoR2
             return On.RoR2.BlastAttack.Chain_Fire(self => self.FireBody())(this);
         }
 
-        // Every enemy character within the radius, once each.
         public HitPoint[] CollectHits()
         {
             return HurtBox.DistinctByEntity(HurtBox.Enemies(teamIndex).Where(h => (h.transform.position - position).sqrMagnitude <= radius * radius), position)
-                .Select(h => new HitPoint { hurtBox = h, hitPosition = h.transform.position, distanceSqr = (h.transform.position - position).sqrMagnitude })
+                .Select(h => new HitPoint { hurtBox = h, hitPosition = h.transform.position })
                 .ToArray();
         }
 
@@ -284,7 +249,7 @@ namespace RoR2
                 };
                 GlobalEventManager.DealHit(hit.hurtBox.healthComponent, damageInfo);
             }
-            return new Result { hitCount = hits.Length, hitPoints = hits };
+            return new Result { hitCount = hits.Length };
         }
     }
 
@@ -292,9 +257,7 @@ namespace RoR2
     {
         public enum FalloffModel
         {
-            None,
-            DefaultBullet,
-            Buckshot
+            DefaultBullet
         }
 
         public GameObject owner;
@@ -495,12 +458,8 @@ namespace RoR2
     {
         public enum DotIndex
         {
-            None = -1,
             Bleed,
-            Burn,
-            PercentBurn,
-            Poison,
-            Count
+            Burn
         }
 
         public class DotStack
@@ -519,7 +478,6 @@ namespace RoR2
         private float tickTimer;
 
         public readonly List<DotStack> dotStackList = new List<DotStack>();
-        public GameObject victimObject;
 
         public static void InflictDot(ref InflictDotInfo inflictDotInfo)
         {
@@ -529,7 +487,6 @@ namespace RoR2
                 return;
             }
             DotController controller = victim.GetComponent<DotController>() ?? victim.AddComponent<DotController>();
-            controller.victimObject = victim;
             CharacterBody attackerBody = inflictDotInfo.attackerObject ? inflictDotInfo.attackerObject.GetComponent<CharacterBody>() : null;
             float perTick = (attackerBody ? attackerBody.damage : 0f) * inflictDotInfo.damageMultiplier * tickInterval;
             controller.dotStackList.Insert(0, new DotStack { dotIndex = inflictDotInfo.dotIndex, attackerObject = inflictDotInfo.attackerObject, timer = inflictDotInfo.duration, damage = perTick });
@@ -580,8 +537,6 @@ namespace RoR2
 
         private readonly List<KeyValuePair<Vector3, float>> points = new List<KeyValuePair<Vector3, float>>();
         private float damageTimer;
-
-        public IReadOnlyList<KeyValuePair<Vector3, float>> trailPoints => points;
 
         private void OnEnable()
         {

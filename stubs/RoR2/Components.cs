@@ -96,7 +96,6 @@ namespace RoR2
             public bool wasDown;
 
             public bool justPressed => down && !wasDown;
-            public bool justReleased => !down && wasDown;
 
             public void PushState(bool newState)
             {
@@ -113,7 +112,6 @@ namespace RoR2
         public ButtonState skill4;
         public ButtonState jump;
         public ButtonState sprint;
-        public ButtonState interact;
 
         public Vector3 aimOrigin
         {
@@ -132,8 +130,6 @@ namespace RoR2
 
     public class CharacterCameraParams : ScriptableObject
     {
-        public float wallCushion = 0.1f;
-        public Vector3 standardLocalCameraPos = new Vector3(0f, 0f, -10f);
     }
 
     public class CameraTargetParams : MonoBehaviour
@@ -146,8 +142,6 @@ namespace RoR2
 
     public class TemporaryOverlay : MonoBehaviour
     {
-        public Material originalMaterial;
-        public float duration;
     }
 
     public class CharacterModel : MonoBehaviour
@@ -181,43 +175,24 @@ namespace RoR2
         [Serializable]
         public struct GameObjectActivation
         {
-            public GameObject gameObject;
-            public bool shouldActivate;
         }
 
         [Serializable]
         public struct ProjectileGhostReplacement
         {
-            public GameObject projectilePrefab;
-            public GameObject projectileGhostReplacementPrefab;
         }
 
         [Serializable]
         public struct MinionSkinReplacement
         {
-            public GameObject minionBodyPrefab;
-            public SkinDef minionSkin;
         }
-
-        public string nameToken;
-        public Sprite icon;
-        public GameObject rootObject;
-        public SkinDef[] baseSkins;
-        public UnlockableDef unlockableDef;
-        public CharacterModel.RendererInfo[] rendererInfos;
-        public MeshReplacement[] meshReplacements;
-        public GameObjectActivation[] gameObjectActivations;
-        public ProjectileGhostReplacement[] projectileGhostReplacements;
-        public MinionSkinReplacement[] minionSkinReplacements;
     }
 
     public class ModelSkinController : MonoBehaviour
     {
         public SkinDef[] skins = new SkinDef[0];
-        public int currentSkinIndex = -1;
     }
 
-    // Maps names to transforms of the model.
     public class ChildLocator : MonoBehaviour
     {
         [Serializable]
@@ -232,11 +207,6 @@ namespace RoR2
         public Transform FindChild(string childName)
         {
             return transformPairs.FirstOrDefault(p => p.name == childName).transform;
-        }
-
-        public int FindChildIndex(string childName)
-        {
-            return Array.FindIndex(transformPairs, p => p.name == childName);
         }
     }
 
@@ -286,8 +256,6 @@ namespace RoR2
         public bool highlightInteractor;
     }
 
-    // Carries its owner's equipment; activating it raises onServerEquipmentActivated and starts
-    // the cooldown.
     public class EquipmentSlot : MonoBehaviour
     {
         public static event Action<EquipmentSlot, EquipmentIndex> onServerEquipmentActivated;
@@ -312,13 +280,8 @@ namespace RoR2
     // Follows the body it is attached to.
     public class NetworkedBodyAttachment : MonoBehaviour
     {
-        public GameObject attachedBodyObject;
-        public CharacterBody attachedBody;
-
         public void AttachToGameObjectAndSpawn(GameObject newAttachedBodyObject, string attachedBodyChildName = null)
         {
-            attachedBodyObject = newAttachedBodyObject;
-            attachedBody = newAttachedBodyObject.GetComponent<CharacterBody>();
             transform.SetParent(newAttachedBodyObject.transform, false);
             UnityEngine.Networking.NetworkServer.Spawn(gameObject);
         }
@@ -337,16 +300,13 @@ namespace KinematicCharacterController
 
     public enum RigidbodyInteractionType
     {
-        None,
-        Kinematic,
-        SimulatedDynamic
+        None
     }
 
     public enum StepHandlingMethod
     {
         None,
-        Standard,
-        Extra
+        Standard
     }
 
     public class KinematicCharacterMotor : MonoBehaviour

@@ -4,7 +4,6 @@
 // just the components and children that the code reads. Written for this project; not the game's
 // content.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using EntityStates;
@@ -12,7 +11,6 @@ using KinematicCharacterController;
 using RoR2.Projectile;
 using RoR2.Skills;
 using RoR2.UI;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -165,7 +163,6 @@ namespace RoR2
             {
                 EquipmentDef equipment = ScriptableObject.CreateInstance<EquipmentDef>();
                 equipment.name = name;
-                equipment.nameToken = "EQUIPMENT_" + name.ToUpperInvariant() + "_NAME";
                 ContentManager.Add(ContentManager.equipmentDefs, equipment);
             }
 
@@ -263,7 +260,6 @@ namespace RoR2
             for (int i = 0; i < 4; i++)
             {
                 skills[i] = body.AddComponent<GenericSkill>();
-                skills[i].skillName = slots[i];
                 R2API.Utils.Reflection.SetFieldValue(skills[i], "_skillFamily", Family(name + slots[i]));
             }
             skillLocator.primary = skills[0];

@@ -15,7 +15,6 @@ namespace EntityStates
         Pain,
         Stun,
         Frozen,
-        Vehicle,
         Death
     }
 
@@ -42,7 +41,6 @@ namespace EntityStates
         public GameObject gameObject => outer ? outer.gameObject : null;
         public Transform transform => outer ? outer.transform : null;
         public CharacterBody characterBody => gameObject ? gameObject.GetComponent<CharacterBody>() : null;
-        public HealthComponent healthComponent => gameObject ? gameObject.GetComponent<HealthComponent>() : null;
         public SkillLocator skillLocator => gameObject ? gameObject.GetComponent<SkillLocator>() : null;
         public InputBankTest inputBank => gameObject ? gameObject.GetComponent<InputBankTest>() : null;
         public CharacterMotor characterMotor => gameObject ? gameObject.GetComponent<CharacterMotor>() : null;
@@ -157,7 +155,6 @@ namespace EntityStates
 
     public class BaseSkillState : BaseState
     {
-        public GenericSkill activatorSkillSlot;
     }
 
     public class Idle : EntityState

@@ -1,7 +1,6 @@
 // Stand-in for Risk of Rain 2's projectiles: the manager fires and records them; a projectile
 // strikes the first enemy on its line at once, and a damage zone hurts enemies within its radius
 // until its lifetime ends. Written for this project from what its callers need; not the game's code.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using R2API;
@@ -17,9 +16,7 @@ namespace RoR2.Projectile
         public GameObject owner;
         public GameObject target;
         public bool useSpeedOverride;
-        public float speedOverride;
         public bool useFuseOverride;
-        public float fuseOverride;
         public float damage;
         public float force;
         public bool crit;
@@ -34,7 +31,6 @@ namespace RoR2.Projectile
 
         public static ProjectileManager instance => _instance ? _instance : (_instance = new GameObject("ProjectileManager").AddComponent<ProjectileManager>());
 
-        // Every projectile fired, with what it was fired with.
         public static readonly List<KeyValuePair<GameObject, FireProjectileInfo>> fired = new List<KeyValuePair<GameObject, FireProjectileInfo>>();
 
         public void FireProjectile(FireProjectileInfo fireProjectileInfo)
@@ -82,15 +78,13 @@ namespace RoR2.Projectile
                 crit = crit,
                 damageColorIndex = damageColorIndex,
                 target = target,
-                useSpeedOverride = speedOverride != -1f,
-                speedOverride = speedOverride
+                useSpeedOverride = speedOverride != -1f
             });
         }
     }
 
     public class ProjectileController : MonoBehaviour
     {
-        public GameObject ghostPrefab;
         public float procCoefficient = 1f;
         public GameObject owner;
         public ProcChainMask procChainMask;
@@ -99,7 +93,6 @@ namespace RoR2.Projectile
 
         public TeamIndex teamIndex => TeamComponent.GetObjectTeam(owner);
 
-        // Makes the hit this projectile deals, with the damage types its prefab holds.
         public DamageInfo MakeDamageInfo(Vector3 position)
         {
             ProjectileDamage projectileDamage = GetComponent<ProjectileDamage>();
@@ -161,8 +154,6 @@ namespace RoR2.Projectile
 
     public class ProjectileSimple : MonoBehaviour
     {
-        public float desiredForwardSpeed = 60f;
-        public float lifetime = 5f;
     }
 
     // On impact: a blast at the impact point, and child projectiles fanned out from it.
@@ -176,7 +167,6 @@ namespace RoR2.Projectile
         public GameObject childrenProjectilePrefab;
         public int childrenCount;
         public float childrenDamageCoefficient = 1f;
-        public float lifetime;
 
         public void Detonate(HealthComponent struck)
         {
@@ -226,7 +216,6 @@ namespace RoR2.Projectile
         public float damageCoefficient = 1f;
         public float procCoefficient = 0.2f;
         public float resetFrequency = 2f;
-        public float fireFrequency = 20f;
         public float lifetime = 5f;
         public float radius = 5f;
 

@@ -38,7 +38,6 @@ namespace RoR2.Skills
         public struct Variant
         {
             public SkillDef skillDef;
-            public UnlockableDef unlockableDef;
             public ViewablesCatalog.Node viewableNode;
         }
 
@@ -54,12 +53,7 @@ namespace RoR2
     {
         public enum SkillOverridePriority
         {
-            Default,
-            Loadout,
-            Upgrade,
-            Replacement,
-            Contextual,
-            Network
+            Replacement
         }
 
         private struct SkillOverride
@@ -71,7 +65,6 @@ namespace RoR2
 
         [SerializeField]
         private SkillFamily _skillFamily;
-        public string skillName;
 
         private SkillDef baseSkill;
         private readonly List<SkillOverride> overrides = new List<SkillOverride>();
@@ -85,7 +78,6 @@ namespace RoR2
         public SkillFamily skillFamily => _skillFamily;
         public SkillDef defaultSkillDef => _skillFamily ? _skillFamily.defaultSkillDef : null;
         public SkillDef skillDef { get; private set; }
-        public SkillDef baseSkillDef => baseSkill;
         public CharacterBody characterBody => GetComponent<CharacterBody>();
         public int maxStock => skillDef ? skillDef.baseMaxStock + bonusStockFromBody : 0;
         public float finalRechargeInterval => skillDef ? skillDef.baseRechargeInterval * cooldownScale : 0f;
@@ -107,12 +99,6 @@ namespace RoR2
             skillDef = next;
             rechargeStopwatch = 0f;
             stock = skillDef && skillDef.fullRestockOnAssign ? maxStock : 0;
-        }
-
-        public void SetBaseSkill(SkillDef newSkillDef)
-        {
-            baseSkill = newSkillDef;
-            Assign();
         }
 
         public void SetSkillOverride(object source, SkillDef skillDef, SkillOverridePriority priority)
@@ -144,11 +130,6 @@ namespace RoR2
             stock = maxStock;
         }
 
-        public void AddOneStock()
-        {
-            stock = Math.Min(stock + 1, maxStock);
-        }
-
         public bool CanExecute()
         {
             if (!skillDef || stock < skillDef.requiredStock)
@@ -168,10 +149,6 @@ namespace RoR2
             }
             EntityStateMachine machine = EntityStateMachine.FindByCustomName(gameObject, skillDef.activationStateMachineName);
             EntityState state = EntityStateCatalog.InstantiateState(skillDef.activationState);
-            if (state is BaseSkillState skillState)
-            {
-                skillState.activatorSkillSlot = this;
-            }
             machine.SetInterruptState(state, skillDef.interruptPriority);
             stock -= skillDef.stockToConsume;
             runningState = state;
@@ -220,7 +197,6 @@ namespace RoR2
 
         public IEnumerable<GenericSkill> allSkills => GetComponents<GenericSkill>();
 
-        // Refills every skill.
         public void ApplyAmmoPack()
         {
             foreach (GenericSkill skill in allSkills)
@@ -247,7 +223,6 @@ namespace RoR2
         private EntityState nextState;
 
         public EntityState state { get; private set; }
-        public NetworkStateMachine networker;
 
         private void Start()
         {
@@ -320,9 +295,5 @@ namespace RoR2
         {
             state?.OnExit();
         }
-    }
-
-    public class NetworkStateMachine : MonoBehaviour
-    {
     }
 }

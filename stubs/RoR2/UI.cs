@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace RoR2.UI
 {
@@ -16,13 +15,10 @@ namespace RoR2.UI
     {
         public string titleToken = "";
         public Color titleColor = Color.white;
-        public string bodyToken = "";
     }
 
     public class TooltipController : MonoBehaviour
     {
-        public TooltipProvider provider { get; private set; }
-
         public void SetTooltipProvider(TooltipProvider provider)
         {
             On.RoR2.UI.TooltipController.Chain_SetTooltipProvider((self, p) => self.SetTooltipProviderBody(p))(this, provider);
@@ -30,7 +26,6 @@ namespace RoR2.UI
 
         private void SetTooltipProviderBody(TooltipProvider newProvider)
         {
-            provider = newProvider;
             Transform label = transform.Find("TooltipOffset/Panel/TitleRect/TitleLabel");
             HGTextMeshProUGUI text = label ? label.GetComponent<HGTextMeshProUGUI>() : null;
             if (text && newProvider)
@@ -60,7 +55,6 @@ namespace RoR2.UI
             if (tooltipProvider && def)
             {
                 tooltipProvider.titleToken = def.nameToken;
-                tooltipProvider.bodyToken = def.descriptionToken;
                 ItemTierDef tierDef = ItemTierCatalog.GetItemTierDef(def.tier);
                 tooltipProvider.titleColor = tierDef ? (Color)ColorCatalog.GetColor(tierDef.colorIndex) : Color.white;
             }

@@ -23,8 +23,6 @@ namespace RoR2
         public float nextNormalizedFloat => (float)random.NextDouble();
 
         public float RangeFloat(float minInclusive, float maxExclusive) => minInclusive + (maxExclusive - minInclusive) * nextNormalizedFloat;
-
-        public int RangeInt(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
     }
 
     public static class RoR2Application
@@ -35,7 +33,6 @@ namespace RoR2
     public class SceneDef : ScriptableObject
     {
         public string baseSceneName;
-        public string nameToken;
     }
 
     public class Run : MonoBehaviour
@@ -96,8 +93,6 @@ namespace RoR2
         public struct SpawnResult
         {
             public GameObject spawnedInstance;
-            public DirectorSpawnRequest spawnRequest;
-            public Vector3 position;
             public bool success;
         }
 
@@ -105,7 +100,6 @@ namespace RoR2
         public bool sendOverNetwork;
         public HullClassification hullSize;
         public Navigation.MapNodeGroup.GraphType nodeGraphType;
-        public int directorCreditCost;
         public bool occupyPosition;
 
         // Interactables and objects are placed as they are; characters come with their master.
@@ -116,21 +110,17 @@ namespace RoR2
             {
                 NetworkServer.Spawn(spawned);
             }
-            return new SpawnResult { spawnedInstance = spawned, spawnRequest = spawnRequest, position = position, success = true };
+            return new SpawnResult { spawnedInstance = spawned, success = true };
         }
     }
 
     public class InteractableSpawnCard : SpawnCard
     {
         public bool orientToFloor;
-        public bool slightlyRandomizeOrientation;
-        public bool skipSpawnWhenSacrificeArtifactEnabled;
     }
 
     public class CharacterSpawnCard : SpawnCard
     {
-        public bool noElites;
-        public bool forbiddenAsBoss;
 
         public override SpawnResult DoSpawn(Vector3 position, Quaternion rotation, DirectorSpawnRequest spawnRequest)
         {
@@ -145,7 +135,7 @@ namespace RoR2
                 master.teamIndex = TeamComponent.GetObjectTeam(spawnRequest.summonerBodyObject);
             }
             master.SpawnBody(position, rotation);
-            return new SpawnResult { spawnedInstance = masterObject, spawnRequest = spawnRequest, position = position, success = true };
+            return new SpawnResult { spawnedInstance = masterObject, success = true };
         }
     }
 
@@ -155,7 +145,6 @@ namespace RoR2
         {
             Direct,
             Approximate,
-            ApproximateSimple,
             NearestNode,
             Random
         }
@@ -165,7 +154,6 @@ namespace RoR2
         public float maxDistance;
         public Transform spawnOnTarget;
         public Vector3? position;
-        public bool preventOverhead;
 
         public Vector3 targetPosition => spawnOnTarget ? spawnOnTarget.position : position ?? Vector3.zero;
     }
@@ -177,7 +165,6 @@ namespace RoR2
         public Xoroshiro128Plus rng;
         public GameObject summonerBodyObject;
         public TeamIndex? teamIndexOverride;
-        public bool ignoreTeamMemberLimit;
         public Action<SpawnCard.SpawnResult> onSpawnedServer;
 
         public DirectorSpawnRequest(SpawnCard spawnCard, DirectorPlacementRule placementRule, Xoroshiro128Plus rng)
@@ -346,15 +333,12 @@ namespace RoR2
         public Vector3 origin;
         public Quaternion rotation = Quaternion.identity;
         public float scale = 1f;
-        public Color32 color = new Color32(255, 255, 255, 255);
     }
 
     public class EffectComponent : MonoBehaviour
     {
-        public EffectData effectData;
     }
 
-    // Spawns effects into the world and keeps a record of each.
     public static class EffectManager
     {
         public static readonly List<KeyValuePair<GameObject, EffectData>> spawned = new List<KeyValuePair<GameObject, EffectData>>();
@@ -367,11 +351,6 @@ namespace RoR2
             }
             spawned.Add(new KeyValuePair<GameObject, EffectData>(effectPrefab, effectData));
             GameObject effect = UnityEngine.Object.Instantiate(effectPrefab, effectData.origin, effectData.rotation);
-            EffectComponent component = effect.GetComponent<EffectComponent>();
-            if (component)
-            {
-                component.effectData = effectData;
-            }
             UnityEngine.Object.Destroy(effect, 2f);
         }
 
@@ -456,9 +435,7 @@ namespace RoR2.Navigation
     {
         public enum GraphType
         {
-            Ground,
-            Air,
-            Rail
+            Ground
         }
     }
 }
