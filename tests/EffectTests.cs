@@ -10,23 +10,10 @@ namespace Synergies.Tests
     // Jobs 8-19: each synergy item, given to a player, shows its effect through its own code.
     public class EffectTests
     {
-        private static CharacterBody Player(string item, int count = 1)
-        {
-            Game.NewWorld();
-            CharacterMaster master = Game.Player();
-            Game.Give(master, item, count);
-            return master.GetBody();
-        }
-
-        private static void Hit(CharacterBody victim, CharacterBody attacker, float damage, ProcChainMask chain = default(ProcChainMask))
-        {
-            GlobalEventManager.DealHit(victim.healthComponent, new DamageInfo { attacker = attacker.gameObject, damage = damage, procChainMask = chain });
-        }
-
         [Fact]
         public void GoldenHorseshoeDashesAlongTheMoveDirectionOnceItsCooldownHasPassed()
         {
-            CharacterBody body = Player("ITEM_SY_HORSETHREAD");
+            CharacterBody body = Game.Holder("ITEM_SY_HORSETHREAD");
             body.inputBank.moveVector = Vector3.right;
             Engine.Step(1f);
             // Too early: the key does nothing.
@@ -46,7 +33,7 @@ namespace Synergies.Tests
         [Fact]
         public void PowerCellRaisesTheSpecialsMaxStockPerItem()
         {
-            CharacterBody body = Player("ITEM_SY_POWERCELL", 2);
+            CharacterBody body = Game.Holder("ITEM_SY_POWERCELL", 2);
             GenericSkill special = body.skillLocator.special;
             int before = special.skillDef.baseMaxStock;
             Engine.Step(0.02f);
@@ -65,7 +52,7 @@ namespace Synergies.Tests
         [Fact]
         public void ReinvigoratingSporeGivesArmorOnlyWhileStandingStill()
         {
-            CharacterBody body = Player("ITEM_SY_REINVSPORE");
+            CharacterBody body = Game.Holder("ITEM_SY_REINVSPORE");
             body.inputBank.moveVector = Vector3.forward;
             Engine.Step(2f);
             Assert.Equal(0f, body.armor);
@@ -80,14 +67,14 @@ namespace Synergies.Tests
         [Fact]
         public void IridescentPearlScalesEveryCooldownByItsStacks()
         {
-            CharacterBody body = Player("ITEM_SY_IRIPEARL", 3);
+            CharacterBody body = Game.Holder("ITEM_SY_IRIPEARL", 3);
             Assert.All(body.skillLocator.allSkills, s => Assert.Equal(1f + 3 * Synergies.pearlCD.Value, s.cooldownScale, 4));
         }
 
         [Fact]
         public void FamishedFangsHealsOnHitButNotForAHitInAHealChain()
         {
-            CharacterBody body = Player("ITEM_SY_FAMISHFANGS", 2);
+            CharacterBody body = Game.Holder("ITEM_SY_FAMISHFANGS", 2);
             CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
             body.healthComponent.health = 50f;
             GlobalEventManager.DealHit(monster.healthComponent, new DamageInfo { attacker = body.gameObject, damage = 100f, procCoefficient = 0.5f });
@@ -95,14 +82,14 @@ namespace Synergies.Tests
             Assert.Equal(55f, body.healthComponent.health, 3);
             var chain = new ProcChainMask();
             chain.AddProc(ProcType.RepeatHeal);
-            Hit(monster, body, 5f, chain);
+            Game.Hit(body, monster, 5f, 1f, chain);
             Assert.Equal(55f, body.healthComponent.health, 3);
         }
 
         [Fact]
         public void PeaceFlagHealsOnLeavingCombat()
         {
-            CharacterBody body = Player("ITEM_SY_PEACEFLAG");
+            CharacterBody body = Game.Holder("ITEM_SY_PEACEFLAG");
             body.healthComponent.health = 10f;
             Engine.Step(6.9f);
             Assert.Equal(10f, body.healthComponent.health);
@@ -113,7 +100,7 @@ namespace Synergies.Tests
         [Fact]
         public void FungalPigmentsTurnsAHealAtFullHealthIntoBarrierUpToTheCap()
         {
-            HealthComponent health = Player("ITEM_SY_FUNGIES").healthComponent;
+            HealthComponent health = Game.Holder("ITEM_SY_FUNGIES").healthComponent;
             health.health = 50f;
             health.Heal(10f, default(ProcChainMask));
             Assert.Equal(0f, health.barrier);
@@ -132,16 +119,16 @@ namespace Synergies.Tests
             Synergies.adrenalineProcChance.Value = 100f;
             try
             {
-                CharacterBody body = Player("ITEM_SY_ADRENALINE");
+                CharacterBody body = Game.Holder("ITEM_SY_ADRENALINE");
                 CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
-                Hit(monster, body, 10f);
+                Game.Hit(body, monster, 10f);
                 Assert.True(body.HasBuff(Synergies.adrenalineBuff));
-                Hit(body, monster, 10f);
+                Game.Hit(monster, body, 10f);
                 Assert.Equal(100f, body.healthComponent.health);
                 body.inputBank.moveVector = Vector3.forward;
                 body.inputBank.sprint.PushState(true);
                 Engine.Step(0.02f);
-                Hit(body, monster, 10f);
+                Game.Hit(monster, body, 10f);
                 Assert.Equal(100f, body.healthComponent.health);
                 Assert.Contains(EffectManager.spawned, e => e.Key == HealthComponent.AssetReferences.bearEffectPrefab);
             }
@@ -154,7 +141,7 @@ namespace Synergies.Tests
         [Fact]
         public void SerratedDirkTurnsABleedIntoOneHit()
         {
-            CharacterBody body = Player("ITEM_SY_DIRK");
+            CharacterBody body = Game.Holder("ITEM_SY_DIRK");
             CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
             var burn = new InflictDotInfo { victimObject = monster.gameObject, attackerObject = body.gameObject, dotIndex = DotController.DotIndex.Burn, duration = 4f, damageMultiplier = 1f };
             DotController.InflictDot(ref burn);
@@ -169,20 +156,20 @@ namespace Synergies.Tests
         [Fact]
         public void SoulOfASacrificedRemnantClearsTheEquipmentCooldownOnAKill()
         {
-            CharacterBody body = Player("ITEM_SY_REMNANT");
+            CharacterBody body = Game.Holder("ITEM_SY_REMNANT");
             CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
             body.inventory.SetEquipmentIndex(EquipmentCatalog.FindEquipmentIndex("CommandMissile"));
             Assert.True(body.equipmentSlot.ExecuteIfReady());
-            Hit(monster, body, 10f);
+            Game.Hit(body, monster, 10f);
             Assert.Equal(45f, body.inventory.equipmentCooldown);
-            Hit(monster, body, 1000f);
+            Game.Hit(body, monster, 1000f);
             Assert.Equal(0f, body.inventory.equipmentCooldown);
         }
 
         [Fact]
         public void CorruptedPerforatorSummonsAPoisonWormAllyAndResummons30SecondsAfterLosingIt()
         {
-            CharacterBody body = Player("ITEM_SY_CORRUPT");
+            CharacterBody body = Game.Holder("ITEM_SY_CORRUPT");
             System.Func<CharacterMaster[]> worms = () => Object.FindObjectsOfType<CharacterMaster>().Where(m => m.name.StartsWith("MagmaWorm")).ToArray();
             Engine.Step(0.02f);
             CharacterMaster worm = Assert.Single(worms());
@@ -206,7 +193,7 @@ namespace Synergies.Tests
         [Fact]
         public void KdrStunsAnEnemyInItsBoxOnceWhenSprintingOutOfCombat()
         {
-            CharacterBody body = Player("ITEM_SY_KDR");
+            CharacterBody body = Game.Holder("ITEM_SY_KDR");
             CharacterBody monster = Game.Monster(new Vector3(0f, 0f, 2f)).GetBody();
             body.baseCrit = 0f;
             Engine.Step(5.1f);

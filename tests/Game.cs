@@ -64,6 +64,21 @@ namespace Synergies.Tests
             return characterMaster;
         }
 
+        // A fresh world with a player holding the item.
+        public static CharacterBody Holder(string itemName, int count = 1)
+        {
+            NewWorld();
+            CharacterMaster master = Player();
+            Give(master, itemName, count);
+            return master.GetBody();
+        }
+
+        // A hit as the game's attacks deal it: damage, then the on-hit event.
+        public static void Hit(CharacterBody attacker, CharacterBody victim, float damage, float procCoefficient = 1f, ProcChainMask chain = default(ProcChainMask))
+        {
+            GlobalEventManager.DealHit(victim.healthComponent, new DamageInfo { attacker = attacker.gameObject, damage = damage, procCoefficient = procCoefficient, procChainMask = chain, position = victim.corePosition });
+        }
+
         public static void Give(CharacterMaster master, string itemName, int count = 1)
         {
             ItemIndex index = ItemCatalog.FindItemIndex(itemName);

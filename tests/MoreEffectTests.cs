@@ -11,22 +11,9 @@ namespace Synergies.Tests
     // Jobs 20-31: each synergy item, given directly, shows its effect through its own code.
     public class MoreEffectTests
     {
-        private static CharacterBody Holder(string item)
-        {
-            Game.NewWorld();
-            CharacterMaster master = Game.Player();
-            Game.Give(master, item);
-            return master.GetBody();
-        }
-
         private static CharacterBody Enemy(float x, float z)
         {
             return Game.Monster(new Vector3(x, 0f, z)).GetBody();
-        }
-
-        private static void Hit(CharacterBody attacker, CharacterBody victim, float damage, float procCoefficient = 1f)
-        {
-            GlobalEventManager.DealHit(victim.healthComponent, new DamageInfo { attacker = attacker.gameObject, damage = damage, procCoefficient = procCoefficient, position = victim.corePosition });
         }
 
         private static void GiveShield(CharacterBody body, float shield)
@@ -39,7 +26,7 @@ namespace Synergies.Tests
         [Fact]
         public void BlazingBootsBurnOnlyWhileSprintingWithDpsFromMoveSpeed()
         {
-            CharacterBody body = Holder("ITEM_SY_BOOTS");
+            CharacterBody body = Game.Holder("ITEM_SY_BOOTS");
             CharacterBody enemy = Enemy(1f, 0f);
             Engine.Step(0.5f);
             DamageTrail trail = body.GetComponentInChildren<DamageTrail>(true);
@@ -59,13 +46,13 @@ namespace Synergies.Tests
         [Fact]
         public void SpikedShieldReflectsOnlyWhileBarrierIsLeft()
         {
-            CharacterBody body = Holder("ITEM_SY_SHIELD");
+            CharacterBody body = Game.Holder("ITEM_SY_SHIELD");
             CharacterBody enemy = Enemy(3f, 0f);
-            Hit(enemy, body, 10f);
+            Game.Hit(enemy, body, 10f);
             Assert.Equal(enemy.maxHealth, enemy.healthComponent.health);
 
             body.healthComponent.AddBarrier(60f);
-            Hit(enemy, body, 10f);
+            Game.Hit(enemy, body, 10f);
             // 10 × 0.5 × (1 + 50 barrier / 110 full health)
             Assert.Equal(enemy.maxHealth - 10f * 0.5f * (1f + 50f / 110f), enemy.healthComponent.health, 3);
         }
@@ -77,12 +64,12 @@ namespace Synergies.Tests
             Synergies.molotovChance.Value = 100f;
             try
             {
-                CharacterBody body = Holder("ITEM_SY_MOLOTOV");
+                CharacterBody body = Game.Holder("ITEM_SY_MOLOTOV");
                 CharacterBody enemy = Enemy(4f, 2f);
-                Hit(body, enemy, 1f, 0f);
+                Game.Hit(body, enemy, 1f, 0f);
                 Assert.Null(enemy.GetComponentInChildren<DamageTrail>());
 
-                Hit(body, enemy, 1f);
+                Game.Hit(body, enemy, 1f);
                 DamageTrail trail = enemy.GetComponentInChildren<DamageTrail>();
                 Assert.Equal(enemy.footPosition, trail.transform.position);
                 Assert.Equal(5f * 12f * 0.5f, trail.damagePerSecond, 3);
@@ -99,7 +86,7 @@ namespace Synergies.Tests
         [Fact]
         public void ObserversRelicRechargesShieldByTheHealPlusOne()
         {
-            CharacterBody body = Holder("ITEM_SY_RELIC");
+            CharacterBody body = Game.Holder("ITEM_SY_RELIC");
             GiveShield(body, 50f);
             body.healthComponent.shield = 0f;
             body.healthComponent.Heal(5f, default(ProcChainMask));
@@ -134,14 +121,14 @@ namespace Synergies.Tests
             try
             {
                 Synergies.tibbersRevChance.Value = 0f;
-                CharacterBody unlucky = Holder("ITEM_SY_TIBBERS");
+                CharacterBody unlucky = Game.Holder("ITEM_SY_TIBBERS");
                 CharacterMaster unluckyMaster = unlucky.master;
                 CharacterBody enemy = Enemy(20f, 0f);
                 CharacterMaster master = Game.Player("CommandoBody", new Vector3(5f, 0f, 3f));
                 Game.Give(master, "ITEM_SY_TIBBERS");
-                Hit(enemy, unlucky, 1000f);
+                Game.Hit(enemy, unlucky, 1000f);
                 Synergies.tibbersRevChance.Value = 100f;
-                Hit(enemy, master.GetBody(), 1000f);
+                Game.Hit(enemy, master.GetBody(), 1000f);
                 Assert.Null(master.GetBody());
 
                 // The revive runs on another thread and spawns its effect last: wait for that.
@@ -169,7 +156,7 @@ namespace Synergies.Tests
         [Fact]
         public void ArcReactorBlastsOnceWhenShieldBreaksAndStripsEnemyShields()
         {
-            CharacterBody body = Holder("ITEM_SY_REACTOR");
+            CharacterBody body = Game.Holder("ITEM_SY_REACTOR");
             body.baseCrit = 0f;
             CharacterBody bare = Enemy(3f, 0f);
             CharacterBody shielded = Enemy(0f, 3f);
@@ -180,7 +167,7 @@ namespace Synergies.Tests
 
             GiveShield(body, 50f);
             Engine.Step(0.1f);
-            Hit(bare, body, 50f);
+            Game.Hit(bare, body, 50f);
             Engine.Step(1f);
             // One blast of damage × reactorDamageMult
             Assert.Equal(bare.maxHealth - 12f * 5f, bare.healthComponent.health, 3);
@@ -191,13 +178,13 @@ namespace Synergies.Tests
         [Fact]
         public void OmarsWalletPaysForDamageToDeathMarkedEnemies()
         {
-            CharacterBody body = Holder("ITEM_SY_OMAR");
+            CharacterBody body = Game.Holder("ITEM_SY_OMAR");
             CharacterBody enemy = Enemy(3f, 0f);
-            Hit(body, enemy, 30f);
+            Game.Hit(body, enemy, 30f);
             Assert.Equal(0u, body.master.money);
 
             enemy.AddTimedBuff(RoR2Content.Buffs.DeathMark, 7f);
-            Hit(body, enemy, 30f);
+            Game.Hit(body, enemy, 30f);
             // ceil(30 × 0.05)
             Assert.Equal(2u, body.master.money);
         }
@@ -205,7 +192,7 @@ namespace Synergies.Tests
         [Fact]
         public void PridwensShardGivesBarrierPerNearbyEnemyEveryDelay()
         {
-            CharacterBody body = Holder("ITEM_SY_SHARD");
+            CharacterBody body = Game.Holder("ITEM_SY_SHARD");
             Enemy(3f, 0f);
             Enemy(0f, -10f);
             Enemy(50f, 0f);
@@ -219,7 +206,7 @@ namespace Synergies.Tests
         [Fact]
         public void WarPlansRefillsTheSkillsOnEquipmentUse()
         {
-            CharacterBody body = Holder("ITEM_SY_WAR");
+            CharacterBody body = Game.Holder("ITEM_SY_WAR");
             body.inventory.SetEquipmentIndex(EquipmentCatalog.FindEquipmentIndex("CommandMissile"));
             foreach (GenericSkill skill in body.skillLocator.allSkills)
             {
@@ -236,7 +223,7 @@ namespace Synergies.Tests
             Synergies.jellyfishSize.Value = 2f;
             try
             {
-                CharacterBody body = Holder("ITEM_SY_JELLYFISH");
+                CharacterBody body = Game.Holder("ITEM_SY_JELLYFISH");
                 body.inventory.SetEquipmentIndex(EquipmentCatalog.FindEquipmentIndex("CommandMissile"));
                 Assert.True(body.equipmentSlot.ExecuteIfReady());
                 CharacterMaster jelly = Object.FindObjectsOfType<CharacterMaster>().Single(m => m.GetBody() && m.GetBody().baseNameToken == "JELLYFISH_BODY_NAME");
@@ -256,7 +243,7 @@ namespace Synergies.Tests
         [Fact]
         public void MoabWidensBlastsOnlyUnderWarbanner()
         {
-            CharacterBody body = Holder("ITEM_SY_BOMB");
+            CharacterBody body = Game.Holder("ITEM_SY_BOMB");
             CharacterBody enemy = Enemy(5f, 0f);
             var blast = new BlastAttack { attacker = body.gameObject, teamIndex = TeamIndex.Player, position = Vector3.up, radius = 2f, baseDamage = 10f, falloffModel = BlastAttack.FalloffModel.None };
             Assert.Equal(0, blast.Fire().hitCount);
