@@ -77,7 +77,7 @@ namespace Synergies.Tests
             CharacterBody body = Game.Holder("ITEM_SY_FAMISHFANGS", 2);
             CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
             body.healthComponent.health = 50f;
-            GlobalEventManager.DealHit(monster.healthComponent, new DamageInfo { attacker = body.gameObject, damage = 100f, procCoefficient = 0.5f });
+            Game.Hit(body, monster, 100f, 0.5f);
             // 2 stacks × 0.5 × 100 × 0.05
             Assert.Equal(55f, body.healthComponent.health, 3);
             var chain = new ProcChainMask();
