@@ -858,26 +858,3 @@ namespace RoR2
         }
     }
 }
-
-namespace EntityStates
-{
-    // A stunned body takes no input or skills until the stun ends, then goes back to its main state.
-    public class StunState : BaseState
-    {
-        public float stunDuration = 1f;
-
-        public override void FixedUpdate()
-        {
-            base.FixedUpdate();
-            if (fixedAge >= stunDuration)
-            {
-                outer.SetNextStateToMain();
-            }
-        }
-
-        public override InterruptPriority GetMinimumInterruptPriority()
-        {
-            return InterruptPriority.Frozen;
-        }
-    }
-}

@@ -1,5 +1,5 @@
 // Stand-in for Risk of Rain 2's entity states: the base state classes the skills build on, the
-// character main and death states, and the few game states the plugin names. Written for this
+// character main, death and stun states, and the few game states the plugin names. Written for this
 // project from what its callers need; not the game's code.
 using System;
 using RoR2;
@@ -223,6 +223,26 @@ namespace EntityStates
         public override InterruptPriority GetMinimumInterruptPriority()
         {
             return InterruptPriority.Death;
+        }
+    }
+
+    // A stunned body takes no input or skills until the stun ends, then goes back to its main state.
+    public class StunState : BaseState
+    {
+        public float stunDuration = 1f;
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            if (fixedAge >= stunDuration)
+            {
+                outer.SetNextStateToMain();
+            }
+        }
+
+        public override InterruptPriority GetMinimumInterruptPriority()
+        {
+            return InterruptPriority.Frozen;
         }
     }
 }
