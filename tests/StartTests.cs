@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using BepInEx.Configuration;
 using R2API;
 using RoR2;
 using Xunit;
@@ -16,7 +17,15 @@ namespace Synergies.Tests
         public void LoadingThePluginBindsConfigAndRegistersContent()
         {
             Game.NewWorld();
+            // The config file holds every setting the plugin binds, each with its default.
             string config = File.ReadAllText(Game.ConfigFile);
+            var entries = typeof(Synergies).GetFields().Select(f => f.GetValue(null)).OfType<ConfigEntryBase>().ToList();
+            Assert.Equal(166, entries.Count);
+            foreach (ConfigEntryBase entry in entries)
+            {
+                Assert.Equal(entry.DefaultValue, entry.BoxedValue);
+                Assert.Contains(entry.Definition.Key + " = " + entry.GetSerializedValue(), config);
+            }
             Assert.Contains("[Golden Horseshoe]", config);
             Assert.Contains("Item 1 = Hoof", config);
             Assert.Contains("Dash Key = LeftAlt", config);
