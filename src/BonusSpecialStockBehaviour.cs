@@ -4,7 +4,7 @@ using RoR2;
 namespace Synergies
 {
     /// <summary>
-    /// Adds extra charges to the special skill once someone holds ITEM_SY_POWERCELL.
+    /// Gives its body's special skill extra charges once it holds ITEM_SY_POWERCELL.
     /// </summary>
     class BonusSpecialStockBehaviour : CharacterBody.ItemBehavior
     {
@@ -22,9 +22,9 @@ namespace Synergies
                         if (body.skillLocator.special)
                         {
                             givenBonusStock = true;
-                            // This changes the shared skillDef asset, so every user of that skill
-                            // gains the charges; with 2 items and a charge value of 1, it gains 2.
-                            body.skillLocator.special.skillDef.baseMaxStock += itemCount * Synergies.cellCharge.Value;
+                            // Only this body's special gains the charges; with 2 items and a charge
+                            // value of 1, it gains 2. Losing the cell sets them back to zero.
+                            body.skillLocator.special.SetBonusStockFromBody(itemCount * Synergies.cellCharge.Value);
                         }
                     }
                 }
@@ -37,8 +37,8 @@ namespace Synergies
         }
 
         /// <summary>
-        /// Static, so one flag is shared by every instance of this behaviour.
+        /// One flag per behaviour, so each holder gets its own charges.
         /// </summary>
-        private static bool givenBonusStock;
+        private bool givenBonusStock;
     }
 }

@@ -68,5 +68,14 @@ namespace Synergies
                 }
             }
         }
+
+        // The behaviour goes with the item, so the trail goes with it.
+        private void OnDestroy()
+        {
+            if (fireTrail != null)
+            {
+                UnityEngine.Object.Destroy(fireTrail.gameObject);
+            }
+        }
     }
 }

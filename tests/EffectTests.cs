@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using EntityStates;
 using RoR2;
 using UnityEngine;
@@ -31,22 +30,24 @@ namespace Synergies.Tests
         }
 
         [Fact]
-        public void PowerCellRaisesTheSpecialsMaxStockPerItem()
+        public void PowerCellGivesEachHoldersSpecialItsChargesPerItem()
         {
-            CharacterBody body = Game.Holder("ITEM_SY_POWERCELL", 2);
-            GenericSkill special = body.skillLocator.special;
-            int before = special.skillDef.baseMaxStock;
+            Game.NewWorld();
+            CharacterMaster[] holders = { Game.Player(), Game.Player("SYBeholderBody") };
+            CharacterBody monster = Game.Monster(new Vector3(5f, 0f, 0f)).GetBody();
+            int monsterStock = monster.skillLocator.special.maxStock;
+            foreach (CharacterMaster holder in holders)
+            {
+                Game.Give(holder, "ITEM_SY_POWERCELL", 2);
+            }
             Engine.Step(0.02f);
-            try
+            foreach (CharacterMaster holder in holders)
             {
-                Assert.Equal(before + 2 * Synergies.cellCharge.Value, special.maxStock);
+                GenericSkill special = holder.GetBody().skillLocator.special;
+                Assert.Equal(special.skillDef.baseMaxStock + 2 * Synergies.cellCharge.Value, special.maxStock);
             }
-            finally
-            {
-                // The behaviour changes the shared skill asset and a shared flag: both go back.
-                special.skillDef.baseMaxStock = before;
-                typeof(BonusSpecialStockBehaviour).GetField("givenBonusStock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            }
+            // The skill asset is shared: a monster Commando without the cell keeps its stock.
+            Assert.Equal(monsterStock, monster.skillLocator.special.maxStock);
         }
 
         [Fact]
@@ -183,7 +184,8 @@ namespace Synergies.Tests
             Assert.Equal(body.master, worm.GetComponent<Deployable>().ownerMaster);
             Engine.Step(5f);
             Assert.Single(worms());
-            Object.Destroy(worm.gameObject);
+            // Killed, the worm's master goes with its body.
+            worm.GetBody().healthComponent.TakeDamage(new DamageInfo { damage = 1e9f });
             Engine.Step(29.9f);
             Assert.Empty(worms());
             Engine.Step(0.2f);

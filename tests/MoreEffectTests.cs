@@ -41,6 +41,13 @@ namespace Synergies.Tests
             // damage × bootsDamageMult × moveSpeed (7 sprinting at 1.45)
             Assert.Equal(12f * 0.25f * 7f * 1.45f, trail.damagePerSecond, 3);
             Assert.True(enemy.healthComponent.health < enemy.maxHealth);
+
+            // Without the pair, a pass takes the item away, and the trail goes with it.
+            body.gameObject.AddComponent<SynergyBehaviour>().AddSynergy();
+            CharacterBody fresh = Enemy(1f, 0f);
+            Engine.Step(1f);
+            Assert.Null(body.GetComponentInChildren<DamageTrail>(true));
+            Assert.Equal(fresh.maxHealth, fresh.healthComponent.health);
         }
 
         [Fact]
@@ -233,6 +240,11 @@ namespace Synergies.Tests
                 Assert.Equal(30, jelly.inventory.GetItemCount(RoR2Content.Items.HealthDecay));
                 Assert.Equal(Vector3.one * 2f, jelly.GetBody().modelLocator.modelTransform.localScale);
                 Assert.StartsWith("Elite", EquipmentCatalog.GetEquipmentDef(jelly.inventory.currentEquipmentIndex).name);
+                // 30 HealthDecay items: it lives 30 seconds.
+                Engine.Step(29.8f);
+                Assert.True(jelly.GetBody().healthComponent.alive);
+                Engine.Step(0.4f);
+                Assert.False(jelly);
             }
             finally
             {

@@ -319,6 +319,11 @@ namespace RoR2
             {
                 deathFootPosition = body.footPosition;
             }
+            // An AI master (a monster's or a minion's) goes with its body; a player's stays.
+            if (!playerCharacterMasterController)
+            {
+                UnityEngine.Object.Destroy(gameObject);
+            }
         }
 
         public void GiveMoney(uint amount)
@@ -818,14 +823,32 @@ namespace RoR2
             }
             if (!alive)
             {
-                health = 0f;
-                var report = new DamageReport(damageInfo);
-                GlobalEventManager.RaiseCharacterDeath(report);
-                if (body && body.master)
+                Die(damageInfo);
+            }
+        }
+
+        private void Die(DamageInfo damageInfo)
+        {
+            health = 0f;
+            GlobalEventManager.RaiseCharacterDeath(new DamageReport(damageInfo));
+            if (body && body.master)
+            {
+                body.master.OnBodyDeath(body);
+            }
+            UnityEngine.Object.Destroy(gameObject);
+        }
+
+        // The HealthDecay item: a body holding N of it loses its full health over N seconds.
+        private void FixedUpdate()
+        {
+            int decay = body && body.inventory ? body.inventory.GetItemCount(RoR2Content.Items.HealthDecay) : 0;
+            if (alive && decay > 0)
+            {
+                health -= fullHealth / decay * Time.fixedDeltaTime;
+                if (!alive)
                 {
-                    body.master.OnBodyDeath(body);
+                    Die(new DamageInfo());
                 }
-                UnityEngine.Object.Destroy(gameObject);
             }
         }
 
