@@ -28,11 +28,7 @@ namespace Synergies
             StartAimMode(aimRay, 2f, false);
             base.characterBody.SetAimTimer(2f);
 
-            // Only the authority fires, so each cast spawns one projectile.
-            if (this.isAuthority)
-            {
-                Fire();
-            }
+            Fire();
         }
         private void Fire()
         {
@@ -60,7 +56,11 @@ namespace Synergies
                 useSpeedOverride = false,
                 target = null
             };
-            ProjectileManager.instance.FireProjectile(fireInfo);
+            // Only the authority fires, so each cast spawns one projectile.
+            if (this.isAuthority)
+            {
+                ProjectileManager.instance.FireProjectile(fireInfo);
+            }
 
             // The gesture length is matched to the attack-speed-scaled duration.
             base.PlayAnimation("Gesture, Override", "Skill1", "M1Speed.playbackRate", duration);

@@ -80,17 +80,14 @@ namespace Synergies
                 {
                     Transform transform = childLocator.FindChild("EyeCenter");
                     Transform transform2 = this.parentTransform = transform;
-                    // Laser visual is created only where NetworkServer is active. It is parented
-                    // to EyeCenter so it moves with the eye.
-                    if (NetworkServer.active) //if on server create laser Effect on the characteristic position obtained earlier
-                    {
-                        this.laserEffect = GameObject.Instantiate(Prefabs.beholderLaserProjectileEffect, transform2.position, transform2.rotation);
-                        this.laserEffect.transform.parent = transform2;
-                        // The prefab must have a LaserStart child with a LineRenderer and a
-                        // LaserEnd child. Without them, these lines throw.
-                        this.laserLineComponent = this.laserEffect.transform.Find("LaserStart").gameObject.GetComponent<LineRenderer>();
-                        this.laserPoint = this.laserEffect.transform.Find("LaserEnd");
-                    }
+                    // Laser visual is created locally on every peer that runs the state, at the
+                    // position obtained earlier. It is parented to EyeCenter so it moves with the eye.
+                    this.laserEffect = GameObject.Instantiate(Prefabs.beholderLaserProjectileEffect, transform2.position, transform2.rotation);
+                    this.laserEffect.transform.parent = transform2;
+                    // The prefab must have a LaserStart child with a LineRenderer and a
+                    // LaserEnd child. Without them, these lines throw.
+                    this.laserLineComponent = this.laserEffect.transform.Find("LaserStart").gameObject.GetComponent<LineRenderer>();
+                    this.laserPoint = this.laserEffect.transform.Find("LaserEnd");
                 }
             }
         }

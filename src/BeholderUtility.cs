@@ -89,8 +89,8 @@ namespace Synergies
         public override void FixedUpdate()
         {
             base.FixedUpdate();
-            // Pressing primary drops the zone early.
-            if (base.inputBank.skill1.down)
+            // Pressing primary drops the zone early, on the authority as the timed drop.
+            if (base.inputBank.skill1.down && base.isAuthority)
             {
                 this.Fire();
                 outer.SetNextStateToMain();

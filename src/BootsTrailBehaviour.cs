@@ -47,10 +47,9 @@ namespace Synergies
                     // on the next frame.
                     if (fireTrail == null && NetworkServer.active)
                     {
-                        fireTrail = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("Prefabs/FireTrail"), base.transform).GetComponent<DamageTrail>();
-                        // The prefab needs a NetworkIdentity before NetworkServer.Spawn can
-                        // replicate it.
-                        fireTrail.gameObject.AddComponent<NetworkIdentity>();
+                        // The molotov's FireTrail clone is a registered networked prefab, so its
+                        // NetworkIdentity has the asset ID that clients spawn it from.
+                        fireTrail = UnityEngine.Object.Instantiate(Prefabs.molotovTrail, base.transform).GetComponent<DamageTrail>();
                         fireTrail.transform.position = body.footPosition;
                         fireTrail.owner = gameObject;
 

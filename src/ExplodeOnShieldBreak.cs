@@ -30,8 +30,9 @@ namespace Synergies
                 if (body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_REACTOR")) > 0)
                 {
                     // canExplode gates this to the frame shield first reads zero; it is not
-                    // re-armed until shield is seen above zero again.
-                    if(body.healthComponent.shield == 0 && canExplode && body.hasEffectiveAuthority)
+                    // re-armed until shield is seen above zero again. The server runs it for every
+                    // holder, so the shields it strips are the ones the game keeps.
+                    if(body.healthComponent.shield == 0 && canExplode && NetworkServer.active)
                     {
                         BlastAttack blast = new BlastAttack()
                         {

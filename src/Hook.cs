@@ -466,10 +466,11 @@ namespace Synergies
                     // always passes.
                     if (UnityEngine.Random.Range(1, 100) <= tibbersRevChance.Value)
                     {
-                        // The revive runs about 2000 ms later through a task continuation, and the
-                        // extra-life sound is queued for 1 s, so the sound plays before the body
-                        // comes back. The return is the last statement, so it ends nothing early.
-                        _ = Task.Delay(2000).ContinueWith(t => Utils.SynergyResurrect(self));
+                        // The revive runs about 2000 ms later through a task continuation on the
+                        // main thread's context, and the extra-life sound is queued for 1 s, so the
+                        // sound plays before the body comes back. The return is the last statement,
+                        // so it ends nothing early.
+                        _ = Task.Delay(2000).ContinueWith(t => Utils.SynergyResurrect(self), TaskScheduler.FromCurrentSynchronizationContext());
                         self.Invoke("PlayExtraLifeSFX", 1f);
                         return;
                     }
@@ -551,9 +552,9 @@ namespace Synergies
                             {
                                 if (NetworkServer.active)
                                 {
-                                    // The freshly inflicted bleed stack at index 0 is removed and
-                                    // replaced by one immediate hit.
-                                    dotController.RemoveDotStackAtServer(0);
+                                    // The freshly inflicted bleed stack, the last in the list, is
+                                    // removed and replaced by one immediate hit.
+                                    dotController.RemoveDotStackAtServer(dotController.dotStackList.Count - 1);
 
                                     // Damage is 2.4 times the attacker's damage, times (1 +
                                     // multiplier). For example, a damage stat of 12 with a
@@ -685,7 +686,16 @@ namespace Synergies
                                             {
                                                 if (NetworkServer.active)
                                                 {
-                                                    DamageInfo d = damageInfo;
+                                                    // A hit of its own, dealt by the holder, so the
+                                                    // incoming hit keeps its damage.
+                                                    DamageInfo d = new DamageInfo
+                                                    {
+                                                        attacker = self.gameObject,
+                                                        inflictor = self.gameObject,
+                                                        position = attackerBody.corePosition,
+                                                        crit = damageInfo.crit,
+                                                        procChainMask = damageInfo.procChainMask
+                                                    };
                                                     // The reflected damage scales with the victim's
                                                     // barrier relative to full health. For example, with
                                                     // a multiplier of 0.5, a barrier of 200 and full
@@ -840,9 +850,9 @@ namespace Synergies
                     float flag = iriPearl * pearlCD.Value;
                     args.cooldownMultAdd += flag;
                 }
-                // This heals only when the out-of-danger stopwatch equals exactly 1 at the moment
-                // stats are recalculated.
-                if (self.outOfDangerStopwatch == 1)
+                // This heals a Peace Flag holder only when the out-of-danger stopwatch equals
+                // exactly 1 at the moment stats are recalculated.
+                if (self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_PEACEFLAG")) > 0 && self.outOfDangerStopwatch == 1)
                 {
                     if (self.healthComponent)
                     {

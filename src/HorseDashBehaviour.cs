@@ -18,20 +18,33 @@ namespace Synergies
 		private Vector3 blinkVector = Vector3.zero;
 		private bool inBlink;
 		private float stopwatch = 0f;
+		/// <summary>
+		/// Key-down holds for one rendered frame, which may run no fixed update, so Update keeps it
+		/// for the next FixedUpdate.
+		/// </summary>
+		private bool dashKeyDown;
+
+		private void Update()
+		{
+			if (Input.GetKeyDown(Synergies.horseDashKey.Value))
+			{
+				dashKeyDown = true;
+			}
+		}
 
 		private void FixedUpdate()
 		{
 
 			if (body && body.characterMotor)
 			{
-				if(NetworkServer.active && !body.GetNotMoving())
+				if(body.hasEffectiveAuthority && !body.GetNotMoving())
 				{
 					blinkVector = GetBlinkVector();
 					stopwatch += Time.fixedDeltaTime;
 
 					// The key is read only by the authority and only while moving, so standing
 					// still cannot start a dash.
-					if (stopwatch >= Synergies.horseDashCD.Value && Util.HasEffectiveAuthority(body.networkIdentity) && Input.GetKeyDown(Synergies.horseDashKey.Value))
+					if (stopwatch >= Synergies.horseDashCD.Value && Util.HasEffectiveAuthority(body.networkIdentity) && dashKeyDown)
 					{
 						body.AddTimedBuff(Prefabs.horseDashCD, Synergies.horseDashCD.Value);
 						inBlink = true;
@@ -64,6 +77,7 @@ namespace Synergies
 					}
 				}
 			}
+			dashKeyDown = false;
 		}
 		protected virtual Vector3 GetBlinkVector()
 		{

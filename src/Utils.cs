@@ -44,8 +44,8 @@ namespace Synergies
                 return false;
             }
 
-            // Each item overwrites the flag, so the result reflects only the last acquired item
-            // that has a def.
+            // The first void item found ends the search, wherever it stands in the acquisition
+            // order.
             for (int i = 0; i < inventory.itemAcquisitionOrder.Count; i++)
             {
                 ItemDef itemDef = ItemCatalog.GetItemDef(inventory.itemAcquisitionOrder[i]);
@@ -54,6 +54,7 @@ namespace Synergies
                     if(itemDef.tier == ItemTier.VoidBoss || itemDef.tier == ItemTier.VoidTier1 || itemDef.tier == ItemTier.VoidTier2 || itemDef.tier == ItemTier.VoidTier3)
                     {
                         voidPickup = true;
+                        break;
                     }
 					else
 					{						

@@ -21,6 +21,7 @@ namespace Synergies
     {
         private float wormResummonCooldown = 0;
         private DeployableSlot bigWorm;
+        private bool bigWormRegistered;
         private CharacterMaster wormMaster;
 
 		/// <summary>
@@ -38,7 +39,12 @@ namespace Synergies
         {
 			if (NetworkServer.active && body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_CORRUPT")) > 0)
             {
-				bigWorm = DeployableAPI.RegisterDeployableSlot(DeployableCount);
+				// The slot is registered once, so the worm stays tracked under it.
+				if (!bigWormRegistered)
+				{
+					bigWorm = DeployableAPI.RegisterDeployableSlot(DeployableCount);
+					bigWormRegistered = true;
+				}
 				body.master.GetDeployableCount(bigWorm);
 
 				if (wormMaster == null)

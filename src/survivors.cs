@@ -51,6 +51,8 @@ namespace Synergies
         /// </summary>
         internal static void AddSkillDefs()
         {
+            LanguageAPI.Add("SY_KING_UTILITY_NAME", "Quick Step");
+            LanguageAPI.Add("SY_KING_SPECIAL_NAME", "Ground Smash");
 
             SkillDef QuickStep = ScriptableObject.CreateInstance<SkillDef>();
             QuickStep.activationState = new EntityStates.SerializableEntityStateType(typeof(SlideIntroState));
@@ -71,6 +73,9 @@ namespace Synergies
             QuickStep.requiredStock = 1;
             QuickStep.stockToConsume = 1;
             QuickStep.icon = LegacyResourcesAPI.Load<Sprite>("textures/achievementicons/texcommandofastfirststageclearicon");
+            QuickStep.skillName = "SY_KING_UTILITY_NAME";
+            QuickStep.skillNameToken = "SY_KING_UTILITY_NAME";
+            R2API.ContentAddition.AddSkillDef(QuickStep);
 
             SkillDef GroundSmash = ScriptableObject.CreateInstance<SkillDef>();
             GroundSmash.activationState = new EntityStates.SerializableEntityStateType(typeof(EnterSkyLeap));
@@ -89,6 +94,9 @@ namespace Synergies
             GroundSmash.requiredStock = 1;
             GroundSmash.stockToConsume = 1;
             GroundSmash.icon = LegacyResourcesAPI.Load<Sprite>("textures/achievementicons/texmageairbornemultikillicon");
+            GroundSmash.skillName = "SY_KING_SPECIAL_NAME";
+            GroundSmash.skillNameToken = "SY_KING_SPECIAL_NAME";
+            R2API.ContentAddition.AddSkillDef(GroundSmash);
 
             SkillLocator component = Prefabs.kingBody.GetComponent<SkillLocator>();
             // A new GenericSkill is added rather than reusing an existing one. The locator's

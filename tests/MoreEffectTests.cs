@@ -59,9 +59,26 @@ namespace Synergies.Tests
             Assert.Equal(enemy.maxHealth, enemy.healthComponent.health);
 
             body.healthComponent.AddBarrier(60f);
-            Game.Hit(enemy, body, 10f);
-            // 10 × 0.5 × (1 + 50 barrier / 110 full health)
+            var hit = new DamageInfo { attacker = enemy.gameObject, damage = 10f, position = body.corePosition };
+            body.healthComponent.TakeDamage(hit);
+            // 10 × 0.5 × (1 + 50 barrier / 110 full health); the incoming hit keeps its damage.
             Assert.Equal(enemy.maxHealth - 10f * 0.5f * (1f + 50f / 110f), enemy.healthComponent.health, 3);
+            Assert.Equal(10f, hit.damage);
+
+            // The reflection is the holder's hit.
+            CharacterBody killer = null;
+            System.Action<DamageReport> death = report => killer = report.attackerBody;
+            GlobalEventManager.onCharacterDeathGlobal += death;
+            try
+            {
+                enemy.healthComponent.health = 1f;
+                Game.Hit(enemy, body, 10f);
+            }
+            finally
+            {
+                GlobalEventManager.onCharacterDeathGlobal -= death;
+            }
+            Assert.Equal(body, killer);
         }
 
         [Fact]
@@ -138,15 +155,16 @@ namespace Synergies.Tests
                 Game.Hit(enemy, master.GetBody(), 1000f);
                 Assert.Null(master.GetBody());
 
-                // The revive runs on another thread and spawns its effect last: wait for that.
-                int effects = EffectManager.spawned.Count;
+                // The revive comes back to the main thread: after its 2 s, it waits for a step.
                 var watch = Stopwatch.StartNew();
-                while (EffectManager.spawned.Count == effects && watch.ElapsedMilliseconds < 10000)
+                Thread.Sleep(2500);
+                Assert.Null(master.GetBody());
+                while (!master.GetBody() && watch.ElapsedMilliseconds < 10000)
                 {
-                    Thread.Sleep(20);
+                    Engine.Step(0.02f);
                 }
                 CharacterBody revived = master.GetBody();
-                Assert.InRange(watch.ElapsedMilliseconds, 1500, 9000);
+                Assert.NotNull(revived);
                 Assert.Equal(new Vector3(5f, 0f, 3f), revived.footPosition);
                 Assert.Null(unluckyMaster.GetBody());
                 Engine.Step(2.9f);

@@ -176,6 +176,11 @@ namespace Synergies.Tests
         {
             CharacterBody king = Spawn("SynergiesKingBody");
             GenericSkill step = king.skillLocator.utility;
+            // Both skills are registered content with names of their own.
+            Assert.Contains(step.skillDef, ContentManager.skillDefs);
+            Assert.Contains(king.skillLocator.special.skillDef, ContentManager.skillDefs);
+            Assert.Equal("Quick Step", Language.GetString(step.skillDef.skillNameToken));
+            Assert.Equal("Ground Smash", Language.GetString(king.skillLocator.special.skillDef.skillNameToken));
             EntityStateMachine machine = EntityStateMachine.FindByCustomName(king.gameObject, "Body");
             Assert.Equal(2, step.stock);
             Assert.True(step.ExecuteIfReady());

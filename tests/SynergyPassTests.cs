@@ -99,7 +99,7 @@ namespace Synergies.Tests
         }
 
         [Fact]
-        public void TheEyeballNeedsTheFourItemsAndAVoidItemAcquiredLast()
+        public void TheEyeballNeedsTheFourItemsAndAVoidItemAcquiredAnyTime()
         {
             Game.NewWorld();
             CharacterMaster player = Game.Player();
@@ -110,12 +110,14 @@ namespace Synergies.Tests
             }
             SynergyBehaviour pass = Pass(player);
             pass.AddSynergy();
-            Assert.Equal(0, Game.Count(player, "ITEM_SY_EYEBALL"));
-
-            player.inventory.RemoveItem(ItemCatalog.FindItemIndex("BleedOnHitVoid"));
-            Game.Give(player, "BleedOnHitVoid");
+            Assert.Equal(1, Game.Count(player, "ITEM_SY_EYEBALL"));
+            // The Eyeball, now the last item acquired, doesn't hide the void item.
             pass.AddSynergy();
             Assert.Equal(1, Game.Count(player, "ITEM_SY_EYEBALL"));
+
+            player.inventory.RemoveItem(ItemCatalog.FindItemIndex("BleedOnHitVoid"));
+            pass.AddSynergy();
+            Assert.Equal(0, Game.Count(player, "ITEM_SY_EYEBALL"));
         }
 
         [Fact]

@@ -489,7 +489,7 @@ namespace RoR2
             DotController controller = victim.GetComponent<DotController>() ?? victim.AddComponent<DotController>();
             CharacterBody attackerBody = inflictDotInfo.attackerObject ? inflictDotInfo.attackerObject.GetComponent<CharacterBody>() : null;
             float perTick = (attackerBody ? attackerBody.damage : 0f) * inflictDotInfo.damageMultiplier * tickInterval;
-            controller.dotStackList.Insert(0, new DotStack { dotIndex = inflictDotInfo.dotIndex, attackerObject = inflictDotInfo.attackerObject, timer = inflictDotInfo.duration, damage = perTick });
+            controller.dotStackList.Add(new DotStack { dotIndex = inflictDotInfo.dotIndex, attackerObject = inflictDotInfo.attackerObject, timer = inflictDotInfo.duration, damage = perTick });
             onDotInflictedServerGlobal?.Invoke(controller, ref inflictDotInfo);
         }
 

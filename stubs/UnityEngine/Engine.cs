@@ -1,8 +1,10 @@
 // Stand-in for Unity's player loop, written for this project: Engine (not a Unity type) steps the
 // world, resets it between tests, keeps prefabs out of it and registers every live Object.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -411,6 +413,38 @@ namespace UnityEngine
             }
         }
 
+        // ---- Main thread ----
+
+        // As Unity's main thread does, the thread that resets or steps the world holds a
+        // synchronization context; work posted to it from any thread runs in a later step.
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            public readonly ConcurrentQueue<KeyValuePair<SendOrPostCallback, object>> posted = new ConcurrentQueue<KeyValuePair<SendOrPostCallback, object>>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                posted.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
+            }
+        }
+
+        private static readonly MainThreadContext s_MainThreadContext = new MainThreadContext();
+
+        private static void RunPostedWork()
+        {
+            int count = s_MainThreadContext.posted.Count;
+            for (int i = 0; i < count && s_MainThreadContext.posted.TryDequeue(out KeyValuePair<SendOrPostCallback, object> work); i++)
+            {
+                try
+                {
+                    work.Key(work.Value);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, null);
+                }
+            }
+        }
+
         // ---- Stepping ----
 
         // Slack for comparing engine times, so float step sums don't miss a due time.
@@ -420,14 +454,16 @@ namespace UnityEngine
         private static bool s_InStep;
 
         // Runs round(seconds / Time.fixedDeltaTime) fixed steps (at least one). Each step: time
-        // advances; Start (once), FixedUpdate, due Invokes, Update, LateUpdate on every live
-        // MonoBehaviour; then deferred Destroys. Behaviours enabled in a step join the next one.
+        // advances; Start (once), FixedUpdate, due Invokes, Update, work posted to the main thread,
+        // LateUpdate on every live MonoBehaviour; then deferred Destroys. Behaviours enabled in a
+        // step join the next one.
         public static void Step(float seconds)
         {
             if (s_InStep)
             {
                 throw new InvalidOperationException("Engine.Step can't be called from inside a step.");
             }
+            SynchronizationContext.SetSynchronizationContext(s_MainThreadContext);
             if (!(seconds > 0f))
             {
                 return;
@@ -460,6 +496,7 @@ namespace UnityEngine
                 CallOnLive(live, "FixedUpdate");
                 RunDueInvokes();
                 CallOnLive(live, "Update");
+                RunPostedWork();
                 CallOnLive(live, "LateUpdate");
                 RunPendingDestroys();
             }
@@ -487,13 +524,17 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every scene object (not prefabs or assets), drops pending invokes and
-        // destroys, and sets time, input and spawned objects back to the start.
+        // Destroys every scene object (not prefabs or assets), drops pending invokes, destroys and
+        // posted work, and sets time, input and spawned objects back to the start.
         public static void Reset()
         {
             if (s_InStep)
             {
                 throw new InvalidOperationException("Engine.Reset can't be called from inside a step.");
+            }
+            SynchronizationContext.SetSynchronizationContext(s_MainThreadContext);
+            while (s_MainThreadContext.posted.TryDequeue(out _))
+            {
             }
             foreach (Object obj in AllLiveObjects())
             {
