@@ -37,14 +37,14 @@ namespace Synergies
 
 			if (body && body.characterMotor)
 			{
-				if(body.hasEffectiveAuthority && !body.GetNotMoving())
+				if(Util.HasEffectiveAuthority(body.networkIdentity) && !body.GetNotMoving())
 				{
 					blinkVector = GetBlinkVector();
 					stopwatch += Time.fixedDeltaTime;
 
 					// The key is read only by the authority and only while moving, so standing
 					// still cannot start a dash.
-					if (stopwatch >= Synergies.horseDashCD.Value && Util.HasEffectiveAuthority(body.networkIdentity) && dashKeyDown)
+					if (stopwatch >= Synergies.horseDashCD.Value && dashKeyDown)
 					{
 						body.AddTimedBuff(Prefabs.horseDashCD, Synergies.horseDashCD.Value);
 						inBlink = true;
