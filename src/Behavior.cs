@@ -29,8 +29,8 @@ namespace Synergies
         private void CharacterMaster_OnInventoryChanged(On.RoR2.CharacterMaster.orig_OnInventoryChanged orig, CharacterMaster self)
         {
             self.luck = 0f;
-            self.luck += (float)self.inventory.GetItemCount(RoR2Content.Items.Clover);
-            self.luck -= (float)self.inventory.GetItemCount(RoR2Content.Items.LunarBadLuck);
+            self.luck += self.inventory.GetItemCount(RoR2Content.Items.Clover);
+            self.luck -= self.inventory.GetItemCount(RoR2Content.Items.LunarBadLuck);
             self.SetUpGummyClone();
         }
 
@@ -46,7 +46,7 @@ namespace Synergies
             // Transforming is skipped when the body is already a beholder or already a king, so
             // the crown transform takes priority and the body is not rebuilt every tick. It
             // happens only on the server.
-            if ((bool)this.body && (bool)this.body.inventory && body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL")) > 0 
+            if (this.body && this.body.inventory && body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL")) > 0 
                 && this.body.master.bodyPrefab != BodyCatalog.FindBodyPrefab("SYBeholderBody") && this.body.master.bodyPrefab != BodyCatalog.FindBodyPrefab("SynergiesKingBody") && NetworkServer.active)
             {         
                 this.body.master.TransformBody("SYBeholderBody");
@@ -72,8 +72,8 @@ namespace Synergies
             // This writes luck by reflection on the field name, and the result is the same as in
             // the tyrant hook: clovers minus bad luck.
             self.SetFieldValue("luck", 0f);
-            self.SetFieldValue("luck", self.GetFieldValue<float>("luck") + (float)self.inventory.GetItemCount(RoR2Content.Items.Clover));
-            self.SetFieldValue("luck", self.GetFieldValue<float>("luck") - (float)self.inventory.GetItemCount(RoR2Content.Items.LunarBadLuck));
+            self.SetFieldValue("luck", self.GetFieldValue<float>("luck") + self.inventory.GetItemCount(RoR2Content.Items.Clover));
+            self.SetFieldValue("luck", self.GetFieldValue<float>("luck") - self.inventory.GetItemCount(RoR2Content.Items.LunarBadLuck));
             self.SetUpGummyClone();
         }
 
@@ -86,7 +86,7 @@ namespace Synergies
         {
             // Only a king body is excluded here, so a crown holder that is already a beholder is
             // still turned into a king.
-            if ((bool)body && (bool)body.inventory && body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_CROWN")) > 0 && this.body.master.bodyPrefab != BodyCatalog.FindBodyPrefab("SynergiesKingBody") && NetworkServer.active)
+            if (body && body.inventory && body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_CROWN")) > 0 && this.body.master.bodyPrefab != BodyCatalog.FindBodyPrefab("SynergiesKingBody") && NetworkServer.active)
             {
                 this.body.master.TransformBody("SynergiesKingBody");
             }

@@ -17,7 +17,7 @@ namespace Synergies
                 laserDirection = aimRay.direction;
 
                 RaycastHit raycastHit;
-                if (Physics.Raycast(aimRay, out raycastHit, 80f, (int)LayerIndex.world.mask | (int)LayerIndex.defaultLayer.mask | (int)LayerIndex.entityPrecise.mask))
+                if (Physics.Raycast(aimRay, out raycastHit, 80f, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                 {
                     laserPoint.position = raycastHit.point;
                 }
