@@ -37,7 +37,7 @@ namespace Synergies
             base.OnEnter();
             Ray aimRay = base.GetAimRay();
             // Aim timer matches the 4 s duration.
-            base.characterBody.SetAimTimer(4f);
+            base.characterBody.SetAimTimer(duration);
             animator = GetModelAnimator();
 
             // Reset so the Skill4 animation holds until OnExit sets it back to true.
@@ -67,7 +67,7 @@ namespace Synergies
             Vector3 castOrigin = aimRay.origin + (aimRay.direction * maxDistance);
             RaycastHit raycastHit;
             Vector3 hitPoint;
-            if (Physics.Raycast(aimRay, out raycastHit, maxDistance, (int)LayerIndex.world.mask | (int)LayerIndex.defaultLayer.mask | (int)LayerIndex.entityPrecise.mask))
+            if (Physics.Raycast(aimRay, out raycastHit, maxDistance, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                 hitPoint = raycastHit.point;
 
             Vector3 origin = aimRay.origin;
@@ -78,12 +78,11 @@ namespace Synergies
                 ChildLocator childLocator = modelTransform.GetComponent<ChildLocator>();
                 if (childLocator)
                 {
-                    Transform transform = childLocator.FindChild("EyeCenter");
-                    Transform transform2 = this.parentTransform = transform;
+                    this.parentTransform = childLocator.FindChild("EyeCenter");
                     // Laser visual is created locally on every peer that runs the state, at the
                     // position obtained earlier. It is parented to EyeCenter so it moves with the eye.
-                    this.laserEffect = GameObject.Instantiate(Prefabs.beholderLaserProjectileEffect, transform2.position, transform2.rotation);
-                    this.laserEffect.transform.parent = transform2;
+                    this.laserEffect = GameObject.Instantiate(Prefabs.beholderLaserProjectileEffect, parentTransform.position, parentTransform.rotation);
+                    this.laserEffect.transform.parent = parentTransform;
                     // The prefab must have a LaserStart child with a LineRenderer and a
                     // LaserEnd child. Without them, these lines throw.
                     this.laserLineComponent = this.laserEffect.transform.Find("LaserStart").gameObject.GetComponent<LineRenderer>();
