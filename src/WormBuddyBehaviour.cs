@@ -66,37 +66,36 @@ namespace Synergies
 							directorSpawnRequest.summonerBodyObject = base.gameObject;
 							// Runs only when a spawn succeeds; it records the master so the null
 							// check above stops further summons.
-							directorSpawnRequest.onSpawnedServer = (Action<SpawnCard.SpawnResult>)Delegate.Combine(directorSpawnRequest.onSpawnedServer, (Action<SpawnCard.SpawnResult>)delegate (SpawnCard.SpawnResult spawnResult)
+							directorSpawnRequest.onSpawnedServer += delegate (SpawnCard.SpawnResult spawnResult)
 						   {
 							   GameObject spawnedInstance = spawnResult.spawnedInstance;
 							   if (!spawnedInstance)
 							   {
 								   return;
 							   }
-							   CharacterMaster component = spawnedInstance.GetComponent<CharacterMaster>();
-							   wormMaster = component;
-							   if ((bool)component)
+							   wormMaster = spawnedInstance.GetComponent<CharacterMaster>();
+							   if (wormMaster)
 							   {
 								   // Config values are divided by 10 as integers, so values below
 								   // 10 give no boost items.
-								   component.inventory.GiveItem(RoR2Content.Items.BoostDamage, Synergies.corruptWormDamageMult.Value/10);
-								   component.inventory.GiveItem(RoR2Content.Items.BoostHp, Synergies.corruptWormHealthMult.Value/10);
+								   wormMaster.inventory.GiveItem(RoR2Content.Items.BoostDamage, Synergies.corruptWormDamageMult.Value/10);
+								   wormMaster.inventory.GiveItem(RoR2Content.Items.BoostHp, Synergies.corruptWormHealthMult.Value/10);
 
 	                               float sizeRatio = Synergies.corruptWormSize.Value / 100f;
 	                               // With size 50 the ratio is 0.5 and the scale is 0.015.
 	                               float scale = 0.01f * (1 + sizeRatio);
 	                           
-	                               component.GetBody().modelLocator.modelTransform.localScale = new Vector3(scale, scale, scale);
-								   component.inventory.SetEquipmentIndex(EquipmentCatalog.FindEquipmentIndex("ElitePoisonEquipment"));
-								   component.GetBody().isElite = true;
+	                               wormMaster.GetBody().modelLocator.modelTransform.localScale = new Vector3(scale, scale, scale);
+								   wormMaster.inventory.SetEquipmentIndex(EquipmentCatalog.FindEquipmentIndex("ElitePoisonEquipment"));
+								   wormMaster.GetBody().isElite = true;
 
-								   Deployable component2 = component.gameObject.GetComponent<Deployable>();
-								   if ((bool)component2)
+								   Deployable deployable = wormMaster.gameObject.GetComponent<Deployable>();
+								   if (deployable)
 								   {
-									   body.master.AddDeployable(component2, bigWorm);
+									   body.master.AddDeployable(deployable, bigWorm);
 								   }
 							   }
-						   });
+						   };
 						}
 						DirectorCore.instance.TrySpawnObject(directorSpawnRequest);
 
