@@ -25,7 +25,7 @@ namespace Synergies
         {
             RecalculateStatsAPI.GetStatCoefficients += RecalculateStatsAPI_GetStatCoefficients;
             On.RoR2.CharacterBody.OnInventoryChanged += CharacterBody_OnInventoryChanged;
-            HealthComponent.onCharacterHealServer += HealthComponent_onCharacterHealServer1;
+            HealthComponent.onCharacterHealServer += HealthComponent_onCharacterHealServer;
             On.RoR2.GlobalEventManager.OnHitEnemy += GlobalEventManager_OnHitEnemy;
             On.RoR2.HealthComponent.TakeDamage += HealthComponent_TakeDamage;
             DotController.onDotInflictedServerGlobal += DotController_onDotInflictedServerGlobal;
@@ -157,13 +157,13 @@ namespace Synergies
                     // teleporter exists, another one is spawned there too, so both can appear.
                     if (obj.name.Contains("BrotherEncounter, Phase 4"))
                     {
-                        Transform aliveTransform = obj.gameObject.transform;
+                        Transform targetTransform = obj.gameObject.transform;
                         var request = new DirectorSpawnRequest(Prefabs.synergyInteractableCard, new DirectorPlacementRule
                         {
                             placementMode = DirectorPlacementRule.PlacementMode.NearestNode,
                             minDistance = 10f,
                             maxDistance = 10f,
-                            spawnOnTarget = aliveTransform
+                            spawnOnTarget = targetTransform
 
                         }, RoR2Application.rng);
 
@@ -181,13 +181,13 @@ namespace Synergies
                     }
                     if (TeleporterInteraction.instance && TeleporterInteraction.instance.gameObject)
                     {
-                        Transform aliveTransform = TeleporterInteraction.instance.gameObject.transform;
+                        Transform targetTransform = TeleporterInteraction.instance.gameObject.transform;
                         var request = new DirectorSpawnRequest(Prefabs.synergyInteractableCard, new DirectorPlacementRule
                         {
                             placementMode = DirectorPlacementRule.PlacementMode.NearestNode,
                             minDistance = 10f,
                             maxDistance = 10f,
-                            spawnOnTarget = aliveTransform
+                            spawnOnTarget = targetTransform
 
                         }, RoR2Application.rng);
 
@@ -243,11 +243,11 @@ namespace Synergies
         private static void HUD_Update(On.RoR2.UI.HUD.orig_Update orig, RoR2.UI.HUD self)
         {
             orig(self);
-            Inventory sub = (bool)self.targetMaster ? self.targetMaster.inventory : null;
+            Inventory sub = self.targetMaster ? self.targetMaster.inventory : null;
 
             // Both lookups follow fixed HUD paths. The synergy bar exists only after HUD_Awake has
             // cloned it.
-            GameObject killFeed = self.mainContainer.transform.Find("MainUIArea").Find("SpringCanvas").Find("ScoreboardPanel").gameObject;
+            GameObject scoreboardPanel = self.mainContainer.transform.Find("MainUIArea").Find("SpringCanvas").Find("ScoreboardPanel").gameObject;
             GameObject synergyInventoryHUD = self.mainContainer.transform.Find("MainUIArea").Find("SpringCanvas").Find("TopCenterCluster").Find("ItemInventoryDisplayRoot").Find("SynergyInventoryDisplay").gameObject;
             if (synergyInventoryHUD)
             {
@@ -257,26 +257,26 @@ namespace Synergies
                     synergyInvDisplay.SetSubscribedInventory(sub);
                 }
             }
-            if (killFeed)
+            if (scoreboardPanel)
             {
                 if (Utils.HasSynergies(sub, 1))
                 {
-                    bool flag = true;
+                    bool visible = true;
                     // With the tab option on, the synergy bar is shown only while the scoreboard
                     // panel is open. Otherwise it is always shown while the player has at least
                     // one synergy.
                     if (enableTabInventory.Value)
                     {
-                        if (killFeed.activeSelf)
+                        if (scoreboardPanel.activeSelf)
                         {
-                            flag = true;
+                            visible = true;
                         }
                         else
                         {
-                            flag = false;
+                            visible = false;
                         }
                     }
-                    synergyInventoryHUD.SetActive(flag);
+                    synergyInventoryHUD.SetActive(visible);
                 }
                 else
                 {
@@ -290,19 +290,19 @@ namespace Synergies
             orig(self);
             if (self.mainContainer)
             {
-                Transform topCenterCluster = self.mainContainer.transform.Find("MainUIArea").Find("SpringCanvas").Find("TopCenterCluster").Find("ItemInventoryDisplayRoot");
-                if (topCenterCluster)
+                Transform itemInventoryDisplayRoot = self.mainContainer.transform.Find("MainUIArea").Find("SpringCanvas").Find("TopCenterCluster").Find("ItemInventoryDisplayRoot");
+                if (itemInventoryDisplayRoot)
                 {
-                    GameObject itemInventoryDisplayCopy = topCenterCluster.Find("ItemInventoryDisplay").gameObject;
-                    if (itemInventoryDisplayCopy)
+                    GameObject itemInventoryDisplay = itemInventoryDisplayRoot.Find("ItemInventoryDisplay").gameObject;
+                    if (itemInventoryDisplay)
                     {
                         // The vanilla item bar is cloned so the synergy bar inherits its layout
                         // and icon prefab.
-                        GameObject synergyInventoryDisplay = GameObject.Instantiate(itemInventoryDisplayCopy);
+                        GameObject synergyInventoryDisplay = GameObject.Instantiate(itemInventoryDisplay);
                         if (synergyInventoryDisplay)
                         {
                             synergyInventoryDisplay.name = "SynergyInventoryDisplay";
-                            synergyInventoryDisplay.transform.SetParent(topCenterCluster);
+                            synergyInventoryDisplay.transform.SetParent(itemInventoryDisplayRoot);
                             // The clone sits 115 units below the vanilla bar. Its background tint
                             // alpha is 50 out of 255.
                             synergyInventoryDisplay.transform.localPosition = new Vector3(0, -115, 0);
@@ -458,8 +458,8 @@ namespace Synergies
             if (body && body.inventory)
             {
                 Inventory ownerInv = self.inventory;
-                int tibbersRevived = ownerInv.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_TIBBERS"));
-                if (tibbersRevived > 0)
+                int tibbers = ownerInv.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_TIBBERS"));
+                if (tibbers > 0)
                 {
                     // Unity's integer Random.Range excludes its upper bound, so the roll is 1 to
                     // 99. A chance of 50 passes on 50 of 99 rolls, and any chance of 99 or more
@@ -492,11 +492,7 @@ namespace Synergies
                         {
                             if (NetworkServer.active)
                             {
-                                bool active = NetworkServer.active;
-                                if (active)
-                                {
-                                    self.healthComponent.Heal(peaceHealMult.Value, default(ProcChainMask), true);
-                                }
+                                self.healthComponent.Heal(peaceHealMult.Value, default(ProcChainMask), true);
                             }
                         }
                     }
@@ -763,8 +759,8 @@ namespace Synergies
                             {
                                 if (healthComponent)
                                 {
-                                    int fungies = attackerInventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_FAMISHFANGS"));
-                                    if (fungies > 0)
+                                    int fangs = attackerInventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_FAMISHFANGS"));
+                                    if (fangs > 0)
                                     {
                                         HealthComponent attackerFC = healthComponent.GetComponent<HealthComponent>();
                                         if (attackerFC)
@@ -776,7 +772,7 @@ namespace Synergies
                                             // The heal is stacks × proc coefficient × damage ×
                                             // multiplier. For example, 2 stacks, a coefficient of
                                             // 1, 100 damage and a multiplier of 0.05 heal 10.
-                                            attackerFC.Heal(fungies * damageInfo.procCoefficient * (damageInfo.damage * fangsLifeStealMult.Value), procChainMask);
+                                            attackerFC.Heal(fangs * damageInfo.procCoefficient * (damageInfo.damage * fangsLifeStealMult.Value), procChainMask);
                                         }
                                     }
 
@@ -799,7 +795,7 @@ namespace Synergies
             }
         }
 
-        private static void HealthComponent_onCharacterHealServer1(HealthComponent self, float amount, ProcChainMask proc)
+        private static void HealthComponent_onCharacterHealServer(HealthComponent self, float amount, ProcChainMask proc)
         {
             if (self.body)
             {
@@ -847,8 +843,7 @@ namespace Synergies
                 {
                     // Cooldown reduction grows linearly with stacks. For example, 3 stacks add 3 ×
                     // the configured value to the cooldown multiplier.
-                    float flag = iriPearl * pearlCD.Value;
-                    args.cooldownMultAdd += flag;
+                    args.cooldownMultAdd += iriPearl * pearlCD.Value;
                 }
                 // This heals a Peace Flag holder only when the out-of-danger stopwatch equals
                 // exactly 1 at the moment stats are recalculated.
@@ -879,8 +874,8 @@ namespace Synergies
                     int explodeOnShieldBreak = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_REACTOR"));
                     int nearbyEnemyBarrier = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_SHARD"));
                     int horseDash = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_HORSETHREAD"));
-                    int wingsSwarm = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_CROWN"));
-                    int bodyChange = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"));
+                    int transformBodyKing = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_CROWN"));
+                    int transformBodyTyrant = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"));
 
                     int bonusSpecialStock = self.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_POWERCELL"));
 
@@ -893,8 +888,8 @@ namespace Synergies
                     self.AddItemBehavior<ExplodeOnShieldBreak>(explodeOnShieldBreak);
                     self.AddItemBehavior<NearbyEnemyBarrier>(nearbyEnemyBarrier);
                     self.AddItemBehavior<HorseDashBehaviour>(horseDash);
-                    self.AddItemBehavior<TransformBodyKing>(wingsSwarm);
-                    self.AddItemBehavior<TransformBodyTyrant>(bodyChange);
+                    self.AddItemBehavior<TransformBodyKing>(transformBodyKing);
+                    self.AddItemBehavior<TransformBodyTyrant>(transformBodyTyrant);
                     self.AddItemBehavior<BonusSpecialStockBehaviour>(bonusSpecialStock);
 
                     SkillLocator skills = self.skillLocator;
@@ -902,7 +897,7 @@ namespace Synergies
                     {
                         // The King body keeps its own skills. Every other body swaps to the
                         // Beholder skills while it holds the eyeball item.
-                        if (!(self.master.bodyPrefab == BodyCatalog.FindBodyPrefab("SynergiesKingBody")))
+                        if (self.master.bodyPrefab != BodyCatalog.FindBodyPrefab("SynergiesKingBody"))
                         {
                             self.ReplaceSkillIfItemPresent(skills.primary, ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"), Survivors.BeholderPrimary);
                             self.ReplaceSkillIfItemPresent(skills.secondary, ItemCatalog.FindItemIndex("ITEM_SY_EYEBALL"), Survivors.BeholderSecondary);
