@@ -30,7 +30,7 @@ namespace Synergies
         private float hitPauseTimer;
         private bool inHitPause;
 
-        private GameObject hitboxTransform;
+        private GameObject hitboxObject;
         private HitBoxGroup hitBoxGroup;
 
         private float GetDamageBoostFromSpeed()
@@ -48,23 +48,23 @@ namespace Synergies
                 {
                     // The hitbox object is created once and kept parented to the model so it
                     // follows the body.
-                    if (hitboxTransform == null)
+                    if (hitboxObject == null)
                     {
-                        hitboxTransform = new UnityEngine.GameObject("KDRHitbox");
-                        hitboxTransform.transform.SetParent(body.modelLocator.modelTransform);
-                        hitboxTransform.transform.localPosition = Vector3.zero;
-                        hitboxTransform.transform.localRotation = Quaternion.identity;
+                        hitboxObject = new UnityEngine.GameObject("KDRHitbox");
+                        hitboxObject.transform.SetParent(body.modelLocator.modelTransform);
+                        hitboxObject.transform.localPosition = Vector3.zero;
+                        hitboxObject.transform.localRotation = Quaternion.identity;
                         // Scale sets the hit volume: an 8 by 8 by 8 box centred on the model root.
-                        hitboxTransform.transform.localScale = new Vector3(8f, 8f, 8f);
-                        hitBoxGroup = hitboxTransform.AddComponent<HitBoxGroup>();
-                        HitBox hitBox = hitboxTransform.AddComponent<HitBox>();
-                        hitboxTransform.layer = LayerIndex.projectile.intVal;
+                        hitboxObject.transform.localScale = new Vector3(8f, 8f, 8f);
+                        hitBoxGroup = hitboxObject.AddComponent<HitBoxGroup>();
+                        HitBox hitBox = hitboxObject.AddComponent<HitBox>();
+                        hitboxObject.layer = LayerIndex.projectile.intVal;
                         hitBoxGroup.hitBoxes = new HitBox[]
                         {
                                 hitBox
                         };
                         hitBoxGroup.groupName = "KDRCharge";
-                        NetworkServer.Spawn(hitboxTransform);
+                        NetworkServer.Spawn(hitboxObject);
                     }
 
                     // Only out of combat, so the charge is an opener; a hit below resets the

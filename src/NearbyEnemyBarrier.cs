@@ -49,14 +49,14 @@ namespace Synergies
         private void EnemySearch()
         {
             TeamMask enemyTeams = TeamMask.GetEnemyTeams(body.teamComponent.teamIndex);
-            SphereSearch search = new SphereSearch();
-            search.radius = Synergies.shardDistance.Value;
-            search.mask = LayerIndex.entityPrecise.mask;
-            search.origin = base.transform.position;
-            search.queryTriggerInteraction = QueryTriggerInteraction.UseGlobal;
+            SphereSearch sphereSearch = new SphereSearch();
+            sphereSearch.radius = Synergies.shardDistance.Value;
+            sphereSearch.mask = LayerIndex.entityPrecise.mask;
+            sphereSearch.origin = base.transform.position;
+            sphereSearch.queryTriggerInteraction = QueryTriggerInteraction.UseGlobal;
             // Distinct-entity filtering keeps a single enemy with several hurtboxes from counting
             // more than once; 3 enemies give 3 times shardBarrier.
-            List<HurtBox> results = search.RefreshCandidates().FilterCandidatesByHurtBoxTeam(enemyTeams).OrderCandidatesByDistance().FilterCandidatesByDistinctHurtBoxEntities().GetHurtBoxes();
+            List<HurtBox> results = sphereSearch.RefreshCandidates().FilterCandidatesByHurtBoxTeam(enemyTeams).OrderCandidatesByDistance().FilterCandidatesByDistinctHurtBoxEntities().GetHurtBoxes();
             foreach (HurtBox barrierTarget in results)
             {
                 // The loop variable is unused; only the count of enemies matters.
