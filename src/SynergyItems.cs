@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using R2API;
-using MinLanguageAPI = RoR2.Language;
 
 namespace Synergies
 {
@@ -94,13 +93,13 @@ namespace Synergies
                 // For example, quantity 1 and four names give "Synergy: 1x A + 1x B + 1x C + 1x
                 // D", a new line, "+ 1x Void Tier", then the effect line.
                 LanguageAPI.Add(itemDescriptionToken, "<color=#f6ffcc>Synergy:</color> <style=cIsUtility>" + itemSynergyQuantity1.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName3) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName3).nameToken) + "</color> + " +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName3) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName3).nameToken) + "</color> + " +
                     "<style=cIsUtility>" + itemSynergyQuantity1.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName4) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName4).nameToken) + "</color> + " +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName4) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName4).nameToken) + "</color> + " +
                     "<style=cIsUtility>" + itemSynergyQuantity1.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName5) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName5).nameToken) + "</color> + " +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName5) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName5).nameToken) + "</color> + " +
                     "<style=cIsUtility>" + itemSynergyQuantity1.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName6) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName6).nameToken) + "</color>" + System.Environment.NewLine +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName6) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName6).nameToken) + "</color>" + System.Environment.NewLine +
                     " + <style=cIsUtility>1x</style> <color=#8C72DB>Void Tier</color>" + System.Environment.NewLine +
                     "<color=#f6ffcc>Synergy Effect:</color> " + itemDescription);
             }
@@ -109,9 +108,9 @@ namespace Synergies
                 // Two-item form, such as "Synergy: 2x A + 1x B" followed by the effect line;
                 // itemSynergyQuantity2 is used only here.
                 LanguageAPI.Add(itemDescriptionToken, "<color=#f6ffcc>Synergy:</color> <style=cIsUtility>" + itemSynergyQuantity1.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName1) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName1).nameToken) + "</color> + " +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName1) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName1).nameToken) + "</color> + " +
                     "<style=cIsUtility>" + itemSynergyQuantity2.ToString() + "x</style> " +
-                    "<color=#" + Utils.GetItemColor(itemSynergyName2) + "> " + MinLanguageAPI.GetString(Utils.GetItemDef(itemSynergyName2).nameToken) + "</color>" + System.Environment.NewLine +
+                    "<color=#" + Utils.GetItemColor(itemSynergyName2) + "> " + Language.GetString(Utils.GetItemDef(itemSynergyName2).nameToken) + "</color>" + System.Environment.NewLine +
                     "<color=#f6ffcc>Synergy Effect:</color> " + itemDescription);
             }
         }
@@ -158,7 +157,7 @@ namespace Synergies
                             // ("X", 3) the piece reads "3x X" in X's colour.
                             string synTokenName = "<style=cIsUtility>" + list.Values.ElementAt(j).RequiredItems[i].Item2 + "x</style> " +
                                 "<color=#" + Utils.GetItemColor(list.Values.ElementAt(j).RequiredItems[i].Item1) + "> " +
-                                MinLanguageAPI.GetString(Utils.GetItemDef(list.Values.ElementAt(j).RequiredItems[i].Item1).nameToken) + "</color>";
+                                Language.GetString(Utils.GetItemDef(list.Values.ElementAt(j).RequiredItems[i].Item1).nameToken) + "</color>";
                             synList.Add(synTokenName);
                         }
 
@@ -188,7 +187,7 @@ namespace Synergies
 
                         //Create the description token with the modded synergy inserted
                         LanguageAPI.Add(itemDescriptionToken + itemNameToken + "_DESCRIPTION", "<color=#f6ffcc>Synergy:</color> " + string.Join(" + ", synList)
-                            + System.Environment.NewLine + "<color=#f6ffcc>Synergy Effect:</color> " + MinLanguageAPI.GetString(itemDescriptionToken + itemNameToken + "_FULL_DESCRIPTION"));
+                            + System.Environment.NewLine + "<color=#f6ffcc>Synergy Effect:</color> " + Language.GetString(itemDescriptionToken + itemNameToken + "_FULL_DESCRIPTION"));
                     }
                 }
             }           
