@@ -373,7 +373,7 @@ namespace Synergies
             BindPair("M.O.A.B.", "WardOnLevel", "Behemoth", out addBomb, out bombSynergy1, out bombSyn1Quantity, out bombSynergy2, out bombSyn2Quantity);
             bombRadius = Config.Bind("M.O.A.B.", "Radius", 5f, "Radius added to blast attacks.");
 
-            // The four Heresy items, plus a void item acquired last.
+            // The four Heresy items, plus a void item.
             addEyeball = Config.Bind("Eye of the Beholder", "Enable", true, "Adds this synergy to the game.");
             eyeballSynergy1 = Config.Bind("Eye of the Beholder", "Item 1", "LunarPrimaryReplacement", "Internal name of the first required item.");
             eyeballSynergy2 = Config.Bind("Eye of the Beholder", "Item 2", "LunarSecondaryReplacement", "Internal name of the second required item.");

@@ -34,7 +34,7 @@ namespace Synergies
         /// </summary>
         public void AddSynergy()
         {
-            if ((bool)this.body && (bool)this.body.inventory)
+            if (this.body && this.body.inventory)
             {
                 Chat.AddMessage(body.GetDisplayName() + " Synergy Initialized.");
 
@@ -69,8 +69,6 @@ namespace Synergies
                 int cellSyn1Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.cellSynergy1.Value));
                 int cellSyn2Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.cellSynergy2.Value));
                 int powerCellCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_POWERCELL"));
-                // This is read on every pass, but nothing below uses it.
-                int cellCharge = Synergies.cellCharge.Value;
                 if (cellSyn1Count >= Synergies.cellSyn1Quantity.Value && cellSyn2Count >= Synergies.cellSyn2Quantity.Value && powerCellCount == 0)
                 {
                     Items.PlaySynergyEffect(body);
@@ -92,7 +90,7 @@ namespace Synergies
                 }
                 #endregion
 
-                #region CorpseFlower
+                #region Spore
                 // From here on the bonus count is read before the two pair counts. The order makes
                 // no difference, because all three reads happen before any give or remove.
                 int reinvSporeCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_REINVSPORE"));
@@ -114,11 +112,11 @@ namespace Synergies
 
                 #endregion
 
-                #region IriSpearl
-                int iriSpearlCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_IRIPEARL"));
+                #region IriPearl
+                int iriPearlCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_IRIPEARL"));
                 int pearlSyn1Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.pearlSynergy1.Value));
                 int pearlSyn2Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.pearlSynergy2.Value));
-                if (pearlSyn1Count >= Synergies.pearlSyn1Quantity.Value && pearlSyn2Count >= Synergies.pearlSyn2Quantity.Value && iriSpearlCount == 0)
+                if (pearlSyn1Count >= Synergies.pearlSyn1Quantity.Value && pearlSyn2Count >= Synergies.pearlSyn2Quantity.Value && iriPearlCount == 0)
                 {
                     Items.PlaySynergyEffect(body);
                     body.inventory.GiveItem(ItemCatalog.FindItemIndex("ITEM_SY_IRIPEARL"));
@@ -126,7 +124,7 @@ namespace Synergies
 
                 if (pearlSyn1Count < Synergies.pearlSyn1Quantity.Value || pearlSyn2Count < Synergies.pearlSyn2Quantity.Value)
                 {
-                    if (iriSpearlCount > 0)
+                    if (iriPearlCount > 0)
                     {
                         body.inventory.RemoveItem(ItemCatalog.FindItemIndex("ITEM_SY_IRIPEARL"));
                     }
@@ -214,7 +212,7 @@ namespace Synergies
 
                 #endregion
 
-                #region DaggerG
+                #region Dirk
                 int dirkCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_DIRK"));
                 int dirkSyn1Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.dirkSynergy1.Value));
                 int dirkSyn2Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.dirkSynergy2.Value));
@@ -314,7 +312,7 @@ namespace Synergies
 
                 #endregion
 
-                #region MoltenShield
+                #region Shield
                 int shieldCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_SHIELD"));
                 int shieldSyn1Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.shieldSynergy1.Value));
                 int shieldSyn2Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.shieldSynergy2.Value));
@@ -334,7 +332,7 @@ namespace Synergies
 
                 #endregion
 
-                #region MolotovImp
+                #region Molotov
                 int molotovCount = body.inventory.GetItemCount(ItemCatalog.FindItemIndex("ITEM_SY_MOLOTOV"));
                 int molotovSyn1Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.molotovSynergy1.Value));
                 int molotovSyn2Count = body.inventory.GetItemCount(ItemCatalog.FindItemIndex(Synergies.molotovSynergy2.Value));
@@ -374,8 +372,8 @@ namespace Synergies
 
                 #endregion
 
-                #region Synergy
-                // The crown check comes after the first fifteen blocks, so any bonus granted or
+                #region Crown
+                // The crown check comes after the first sixteen blocks, so any bonus granted or
                 // removed above on this pass is already counted when HasSynergies looks at the
                 // inventory. Bonuses from the blocks below the crown are counted only on the next
                 // pass, so a crown can show up or drop away one pass late.
