@@ -129,16 +129,16 @@ namespace Synergies
                 return false;
             }
 
-            int TimesNeeded = 0;
+            int pairsMet = 0;
 
             // Each satisfied pair adds one. For example, with two pairs where the inventory holds
             // 3 and 1 against minimums 2 and 1, the count reaches 2 and the method returns true.
             for (int i = 0; i < def.RequiredItems.Count; i++)
             {
                 if (inv.GetItemCount(Utils.GetItemDef(def.RequiredItems[i].Item1)) >= def.RequiredItems[i].Item2)
-                    TimesNeeded += 1;
+                    pairsMet += 1;
 
-                if (TimesNeeded == def.RequiredItems.Count)
+                if (pairsMet == def.RequiredItems.Count)
                     return true;
             }
 

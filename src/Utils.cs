@@ -19,7 +19,7 @@ namespace Synergies
         {
             ItemDef itemDef = ItemCatalog.GetItemDef(itemIndex);
             // Returns true only for hidden defs whose name token carries the mod prefix.
-            return !(itemDef == null) && itemDef.hidden && itemDef.nameToken.Contains("ITEM_SY_");
+            return itemDef != null && itemDef.hidden && itemDef.nameToken.Contains("ITEM_SY_");
         }
 
         /// <summary>
@@ -71,11 +71,11 @@ namespace Synergies
         public static Sprite LoadSprite(string name)
         {
             Sprite sprite = new UnityEngine.Sprite();
-            Sprite voidSprite = Synergies.MainAssetBundle.LoadAsset<Sprite>(name);
+            Sprite bundleSprite = Synergies.MainAssetBundle.LoadAsset<Sprite>(name);
 
-            if (voidSprite)
+            if (bundleSprite)
             {
-                sprite = voidSprite;
+                sprite = bundleSprite;
             }
             return sprite;
         }
@@ -86,17 +86,17 @@ namespace Synergies
         /// </summary>
         public static void SynergyResurrect(CharacterMaster self)
         {
-            Vector3 vector = self.deathFootPosition;
+            Vector3 respawnPosition = self.deathFootPosition;
             if (self.killedByUnsafeArea)
             {
-                Vector3? vector2 = TeleportHelper.FindSafeTeleportDestination(self.deathFootPosition, self.bodyPrefab.GetComponent<CharacterBody>(), RoR2Application.rng);
-                vector = ((vector2 != null) ? vector2.GetValueOrDefault() : self.deathFootPosition);
+                Vector3? safePosition = TeleportHelper.FindSafeTeleportDestination(self.deathFootPosition, self.bodyPrefab.GetComponent<CharacterBody>(), RoR2Application.rng);
+                respawnPosition = safePosition ?? self.deathFootPosition;
             }
 
-            self.Respawn(vector, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
+            self.Respawn(respawnPosition, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
             self.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 3f);
 
-            GameObject soonTMRessEffect = UnityEngine.Resources.Load<GameObject>("Prefabs/Effects/HippoRezEffect");
+            GameObject reviveEffect = UnityEngine.Resources.Load<GameObject>("Prefabs/Effects/HippoRezEffect");
             if (self.bodyInstanceObject)
             {
                 EntityStateMachine[] components = self.bodyInstanceObject.GetComponents<EntityStateMachine>();
@@ -106,11 +106,11 @@ namespace Synergies
                     // replay the spawn animation.
                     entityStateMachine.initialStateType = entityStateMachine.mainStateType;
                 }
-                if (soonTMRessEffect)
+                if (reviveEffect)
                 {
-                    EffectManager.SpawnEffect(soonTMRessEffect, new EffectData
+                    EffectManager.SpawnEffect(reviveEffect, new EffectData
                     {
-                        origin = vector,
+                        origin = respawnPosition,
                         rotation = self.bodyInstanceObject.transform.rotation
                     }, true);
                 }
@@ -118,24 +118,24 @@ namespace Synergies
         }
 
 		/// <summary>
-		/// True once the summed stacks of items named in synergyList reach x; x of 0 or less
-		/// returns true at the first listed item.
+		/// True once the summed stacks of items named in synergyList reach needed; needed of 0 or
+		/// less returns true at the first listed item.
 		/// </summary>
-		public static bool HasSynergies(Inventory inv, int x)
+		public static bool HasSynergies(Inventory inv, int needed)
         {
 			if(!inv)
 			{
 				return false;
 			}
 
-			int num = 0;
+			int total = 0;
             for (ItemIndex itemIndex = 0; itemIndex < (ItemIndex)ItemCatalog.itemCount; itemIndex++)
             {
                 if (Items.synergyList.Contains(ItemCatalog.GetItemDef(itemIndex).name))
                 {
-                    num += inv.GetItemCount(itemIndex);
+                    total += inv.GetItemCount(itemIndex);
 
-                    if (num >= x)
+                    if (total >= needed)
                     {
                         return true;
                     }
@@ -148,7 +148,7 @@ namespace Synergies
         {
             // FindObjectsOfTypeAll also returns inactive objects; the hideFlags check skips
             // internal hidden assets.
-            Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>() as Transform[];
+            Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>();
             for (int i = 0; i < objs.Length; i++)
             {
                 if (objs[i].hideFlags == HideFlags.None)
@@ -164,7 +164,7 @@ namespace Synergies
 
         public static TMP_FontAsset FindFont(string name)
         {
-            TMP_FontAsset[] objs = Resources.FindObjectsOfTypeAll<TMP_FontAsset>() as TMP_FontAsset[];
+            TMP_FontAsset[] objs = Resources.FindObjectsOfTypeAll<TMP_FontAsset>();
             for (int i = 0; i < objs.Length; i++)
             {
                 if (objs[i].hideFlags == HideFlags.None)
@@ -180,7 +180,7 @@ namespace Synergies
 
         public static Material FindMaterial(string name)
         {
-            Material[] objs = Resources.FindObjectsOfTypeAll<Material>() as Material[];
+            Material[] objs = Resources.FindObjectsOfTypeAll<Material>();
             for (int i = 0; i < objs.Length; i++)
             {
                 if (objs[i].hideFlags == HideFlags.None)
