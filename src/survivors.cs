@@ -98,40 +98,40 @@ namespace Synergies
             GroundSmash.skillNameToken = "SY_KING_SPECIAL_NAME";
             R2API.ContentAddition.AddSkillDef(GroundSmash);
 
-            SkillLocator component = Prefabs.kingBody.GetComponent<SkillLocator>();
+            SkillLocator kingSkillLocator = Prefabs.kingBody.GetComponent<SkillLocator>();
             // A new GenericSkill is added rather than reusing an existing one. The locator's
             // utility slot now points at this component.
-            component.utility = Prefabs.kingBody.AddComponent<GenericSkill>();
+            kingSkillLocator.utility = Prefabs.kingBody.AddComponent<GenericSkill>();
             SkillFamily KingUtility = ScriptableObject.CreateInstance<SkillFamily>();
             KingUtility.variants = new SkillFamily.Variant[1];
             // skillFamily has no public setter, so the backing field is written by reflection. The
             // property below then returns this same family object.
-            Reflection.SetFieldValue<SkillFamily>(component.utility, "_skillFamily", KingUtility);
-            SkillFamily skillFamily = component.utility.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(kingSkillLocator.utility, "_skillFamily", KingUtility);
+            SkillFamily utilitySkillFamily = kingSkillLocator.utility.skillFamily;
 
             // The variants array was created with length 1, so index 0 is the only slot and must
             // be filled before the family is registered.
-            skillFamily.variants[0] = new SkillFamily.Variant
+            utilitySkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = QuickStep,
                 viewableNode = new ViewablesCatalog.Node(QuickStep.skillNameToken, false, null)
             };
-            R2API.ContentAddition.AddSkillFamily(skillFamily);
+            R2API.ContentAddition.AddSkillFamily(utilitySkillFamily);
 
             // The same pattern as the utility slot: a fresh component, a family set through
             // reflection, one variant.
-            component.special = Prefabs.kingBody.AddComponent<GenericSkill>();
+            kingSkillLocator.special = Prefabs.kingBody.AddComponent<GenericSkill>();
             SkillFamily KingSpecial = ScriptableObject.CreateInstance<SkillFamily>();
             KingSpecial.variants = new SkillFamily.Variant[1];
-            Reflection.SetFieldValue<SkillFamily>(component.special, "_skillFamily", KingSpecial);
-            SkillFamily skillFamily2 = component.special.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(kingSkillLocator.special, "_skillFamily", KingSpecial);
+            SkillFamily specialSkillFamily = kingSkillLocator.special.skillFamily;
 
-            skillFamily2.variants[0] = new SkillFamily.Variant
+            specialSkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = GroundSmash,
                 viewableNode = new ViewablesCatalog.Node(GroundSmash.skillNameToken, false, null)
             };
-            R2API.ContentAddition.AddSkillFamily(skillFamily2);
+            R2API.ContentAddition.AddSkillFamily(specialSkillFamily);
         }
 
 
@@ -176,9 +176,9 @@ namespace Synergies
 
             // AI-controlled copies reuse the Commando monster master's AI. Only the body prefab is
             // pointed at the king.
-            GameObject masterPrefab = PrefabAPI.InstantiateClone(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterMasters/CommandoMonsterMaster"), "SYKingMaster");
-            ContentAddition.AddMaster(masterPrefab);
-            masterPrefab.GetComponent<CharacterMaster>().bodyPrefab = Prefabs.kingBody;
+            GameObject kingMasterPrefab = PrefabAPI.InstantiateClone(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterMasters/CommandoMonsterMaster"), "SYKingMaster");
+            ContentAddition.AddMaster(kingMasterPrefab);
+            kingMasterPrefab.GetComponent<CharacterMaster>().bodyPrefab = Prefabs.kingBody;
 
 
             GameObject BeholderDisplayPrefab = PrefabAPI.InstantiateClone(Prefabs.beholderBody.GetComponent<ModelLocator>().modelBaseTransform.gameObject, "SYBeholderDisplay");
@@ -212,9 +212,9 @@ namespace Synergies
             R2API.ContentAddition.AddBody(Prefabs.beholderBody);
 
             // A second Commando-based master, pointed at the beholder body in the same way.
-            GameObject masterPrefab2 = PrefabAPI.InstantiateClone(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterMasters/CommandoMonsterMaster"), "SYBeholderMaster");
-            ContentAddition.AddMaster(masterPrefab2);
-            masterPrefab2.GetComponent<CharacterMaster>().bodyPrefab = Prefabs.beholderBody;
+            GameObject beholderMasterPrefab = PrefabAPI.InstantiateClone(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterMasters/CommandoMonsterMaster"), "SYBeholderMaster");
+            ContentAddition.AddMaster(beholderMasterPrefab);
+            beholderMasterPrefab.GetComponent<CharacterMaster>().bodyPrefab = Prefabs.beholderBody;
         }
 
 
@@ -266,50 +266,50 @@ namespace Synergies
             // 720 degrees per second is a half turn in 0.25 s.
             characterDirection.turnSpeed = 720f;
 
-            CharacterBody component = Prefabs.beholderBody.GetComponent<CharacterBody>();
+            CharacterBody characterBody = Prefabs.beholderBody.GetComponent<CharacterBody>();
 
-            component.name = "SYBeholderBody";
-            component.baseNameToken = "SY_BEHOLDER_NAME";
-            component.subtitleNameToken = "The Tyrant";
+            characterBody.name = "SYBeholderBody";
+            characterBody.baseNameToken = "SY_BEHOLDER_NAME";
+            characterBody.subtitleNameToken = "The Tyrant";
             // Only this flag is set, which replaces any flags the prefab had before.
-            component.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            component.rootMotionInMainState = false;
-            component.mainRootSpeed = 0f;
+            characterBody.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            characterBody.rootMotionInMainState = false;
+            characterBody.mainRootSpeed = 0f;
             // Health rises by 33 per level after the first. At level 10 that is 95 + 33 × 9 = 392.
-            component.baseMaxHealth = 95f;
-            component.levelMaxHealth = 33f;
-            component.baseRegen = 1f;
-            component.levelRegen = 0.2f;
-            component.baseMaxShield = 0f;
-            component.levelMaxShield = 0f;
-            component.baseMoveSpeed = 7f;
-            component.levelMoveSpeed = 0f;
-            component.baseAcceleration = 80f;
-            component.baseJumpPower = 15f;
-            component.levelJumpPower = 0f;
-            component.baseDamage = 12f;
+            characterBody.baseMaxHealth = 95f;
+            characterBody.levelMaxHealth = 33f;
+            characterBody.baseRegen = 1f;
+            characterBody.levelRegen = 0.2f;
+            characterBody.baseMaxShield = 0f;
+            characterBody.levelMaxShield = 0f;
+            characterBody.baseMoveSpeed = 7f;
+            characterBody.levelMoveSpeed = 0f;
+            characterBody.baseAcceleration = 80f;
+            characterBody.baseJumpPower = 15f;
+            characterBody.levelJumpPower = 0f;
+            characterBody.baseDamage = 12f;
             // Damage at level 10 is 12 + 2.4 × 9 = 33.6.
-            component.levelDamage = 2.4f;
-            component.baseAttackSpeed = 1f;
-            component.levelAttackSpeed = 0f;
-            component.baseCrit = 1f;
-            component.levelCrit = 0f;
-            component.baseArmor = 0f;
-            component.levelArmor = 0f;
-            component.baseJumpCount = 1;
+            characterBody.levelDamage = 2.4f;
+            characterBody.baseAttackSpeed = 1f;
+            characterBody.levelAttackSpeed = 0f;
+            characterBody.baseCrit = 1f;
+            characterBody.levelCrit = 0f;
+            characterBody.baseArmor = 0f;
+            characterBody.levelArmor = 0f;
+            characterBody.baseJumpCount = 1;
             // Sprinting gives 7 × 1.45 = 10.15 move speed.
-            component.sprintingSpeedMultiplier = 1.45f;
-            component.wasLucky = false;
-            component._defaultCrosshairPrefab = Prefabs.Crosshair;
-            component.hideCrosshair = false;
-            component.aimOriginTransform = aimOrigin.transform;
-            component.hullClassification = HullClassification.Human;
-            component.portraitIcon = Synergies.MainAssetBundle.LoadAsset<Sprite>("portrait").texture;
-            component.isChampion = false;
-            component.currentVehicle = null;
-            component.skinIndex = 0U;
-            component.preferredPodPrefab = LegacyResourcesAPI.Load<GameObject>("prefabs/networkedobjects/robocratepod");
-            component.bodyColor = new Color(0.58431f, 0.26275f, 0.87059f);
+            characterBody.sprintingSpeedMultiplier = 1.45f;
+            characterBody.wasLucky = false;
+            characterBody._defaultCrosshairPrefab = Prefabs.Crosshair;
+            characterBody.hideCrosshair = false;
+            characterBody.aimOriginTransform = aimOrigin.transform;
+            characterBody.hullClassification = HullClassification.Human;
+            characterBody.portraitIcon = Synergies.MainAssetBundle.LoadAsset<Sprite>("portrait").texture;
+            characterBody.isChampion = false;
+            characterBody.currentVehicle = null;
+            characterBody.skinIndex = 0U;
+            characterBody.preferredPodPrefab = LegacyResourcesAPI.Load<GameObject>("prefabs/networkedobjects/robocratepod");
+            characterBody.bodyColor = new Color(0.58431f, 0.26275f, 0.87059f);
 
             CharacterMotor characterMotor = Prefabs.beholderBody.GetComponent<CharacterMotor>();
 
@@ -332,24 +332,24 @@ namespace Synergies
             cameraTargetParams.recoil = Vector2.zero;
             cameraTargetParams.dontRaycastToPivot = false;
 
-            ModelLocator component2 = Prefabs.beholderBody.GetComponent<ModelLocator>();
+            ModelLocator modelLocator = Prefabs.beholderBody.GetComponent<ModelLocator>();
 
             // The locator must point at the moved model and the new base. The display prefab and
             // the skin controller below both read these transforms.
-            component2.modelTransform = modelTransform;
-            component2.modelBaseTransform = modelBase.transform;
-            component2.dontReleaseModelOnDeath = false;
-            component2.autoUpdateModelTransform = true;
-            component2.dontDetatchFromParent = false;
-            component2.noCorpse = false;
-            component2.normalizeToFloor = false;
-            component2.preserveModel = false;
+            modelLocator.modelTransform = modelTransform;
+            modelLocator.modelBaseTransform = modelBase.transform;
+            modelLocator.dontReleaseModelOnDeath = false;
+            modelLocator.autoUpdateModelTransform = true;
+            modelLocator.dontDetatchFromParent = false;
+            modelLocator.noCorpse = false;
+            modelLocator.normalizeToFloor = false;
+            modelLocator.preserveModel = false;
 
             // The CharacterModel is added to the model rather than the body. Its single renderer
             // entry is the first skinned mesh found in the model.
             CharacterModel characterModel = model.AddComponent<CharacterModel>();
 
-            characterModel.body = component;
+            characterModel.body = characterBody;
             characterModel.baseRendererInfos = new CharacterModel.RendererInfo[]
             {
                     new CharacterModel.RendererInfo
@@ -408,12 +408,11 @@ namespace Synergies
             // The renderer infos are copied into a new array. The material swap below lands in
             // that copy, which then becomes the skin's renderer list.
             CharacterModel.RendererInfo[] defaultRenderers = defaultSkinInfoBeholderBody.RendererInfos;
-            CharacterModel.RendererInfo[] array = new CharacterModel.RendererInfo[defaultRenderers.Length];
-            defaultRenderers.CopyTo(array, 0);
+            CharacterModel.RendererInfo[] rendererInfos = new CharacterModel.RendererInfo[defaultRenderers.Length];
+            defaultRenderers.CopyTo(rendererInfos, 0);
 
-            Material material = array[0].defaultMaterial;
-            bool flag = material;
-            if (flag)
+            Material material = rendererInfos[0].defaultMaterial;
+            if (material)
             {
                 // Commando's material is cloned to get the game's standard shader and its
                 // properties. Cloning it leaves Commando's shared material unchanged. Only the
@@ -427,9 +426,9 @@ namespace Synergies
                 material.SetFloat("_EmPower", 0f);
                 material.SetTexture("_EmTex", Synergies.MainAssetBundle.LoadAsset<Material>("body").GetTexture("_EmissionMap"));
                 material.SetFloat("_NormalStrength", 1f);
-                array[0].defaultMaterial = material;
+                rendererInfos[0].defaultMaterial = material;
             }
-            defaultSkinInfoBeholderBody.RendererInfos = array;
+            defaultSkinInfoBeholderBody.RendererInfos = rendererInfos;
 
             // The skin is created only after RendererInfos is replaced, so it holds the new
             // material.
@@ -439,15 +438,7 @@ namespace Synergies
                     defaultSkinBeholderBody
             };
 
-            TeamComponent BeholderTeamComponent = null;
-            if (Prefabs.beholderBody.GetComponent<TeamComponent>() != null)
-            {
-                BeholderTeamComponent = Prefabs.beholderBody.GetComponent<TeamComponent>();
-            }
-            else
-            {
-                BeholderTeamComponent = Prefabs.beholderBody.GetComponent<TeamComponent>();
-            }
+            TeamComponent BeholderTeamComponent = Prefabs.beholderBody.GetComponent<TeamComponent>();
 
             BeholderTeamComponent.hideAllyCardDisplay = false;
             // Team None on the prefab. A team is expected to be assigned when the body spawns.
@@ -561,7 +552,7 @@ namespace Synergies
             beholderAimAnimator.yawGiveupRange = 10f;
             beholderAimAnimator.giveupDuration = 8f;
             // The body's first state machine runs BeholderMain as its default state.
-            component.GetComponent<EntityStateMachine>().mainStateType = new EntityStates.SerializableEntityStateType(typeof(BeholderMain));
+            characterBody.GetComponent<EntityStateMachine>().mainStateType = new EntityStates.SerializableEntityStateType(typeof(BeholderMain));
         }
 
 
@@ -571,13 +562,13 @@ namespace Synergies
         /// </summary>
         internal static void AddSkillStates()
         {
-            bool forceSave = true;
+            bool wasAdded;
 
-            ContentAddition.AddEntityState<BeholderMain>(out forceSave);
-            ContentAddition.AddEntityState<BeholderPrimary>(out forceSave);
-            ContentAddition.AddEntityState<BeholderSecondary>(out forceSave);
-            ContentAddition.AddEntityState<BeholderUtility>(out forceSave);
-            ContentAddition.AddEntityState<BeholderSpecial>(out forceSave);
+            ContentAddition.AddEntityState<BeholderMain>(out wasAdded);
+            ContentAddition.AddEntityState<BeholderPrimary>(out wasAdded);
+            ContentAddition.AddEntityState<BeholderSecondary>(out wasAdded);
+            ContentAddition.AddEntityState<BeholderUtility>(out wasAdded);
+            ContentAddition.AddEntityState<BeholderSpecial>(out wasAdded);
 
 
 
@@ -668,7 +659,7 @@ namespace Synergies
         internal static void SecondarySetup()
         {
 
-            SkillLocator component = Prefabs.beholderBody.GetComponent<SkillLocator>();
+            SkillLocator beholderSkillLocator = Prefabs.beholderBody.GetComponent<SkillLocator>();
 
 
             LanguageAPI.Add("BEHOLDER_M2_NAME", "Plasma Fission");
@@ -702,11 +693,11 @@ namespace Synergies
 
             R2API.ContentAddition.AddSkillDef(BeholderSecondarySkillDef);
 
-            component.secondary = Prefabs.beholderBody.AddComponent<GenericSkill>();
+            beholderSkillLocator.secondary = Prefabs.beholderBody.AddComponent<GenericSkill>();
             SkillFamily BeholderSecondarySkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             BeholderSecondarySkillFamily.variants = new SkillFamily.Variant[1];
-            Reflection.SetFieldValue<SkillFamily>(component.secondary, "_skillFamily", BeholderSecondarySkillFamily);
-            SkillFamily secondarySkillFamily = component.secondary.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(beholderSkillLocator.secondary, "_skillFamily", BeholderSecondarySkillFamily);
+            SkillFamily secondarySkillFamily = beholderSkillLocator.secondary.skillFamily;
 
             secondarySkillFamily.variants[0] = new SkillFamily.Variant
             {
@@ -718,7 +709,7 @@ namespace Synergies
 
         internal static void UtilitySetup()
         {
-            SkillLocator component = Prefabs.beholderBody.GetComponent<SkillLocator>();
+            SkillLocator beholderSkillLocator = Prefabs.beholderBody.GetComponent<SkillLocator>();
 
 
             LanguageAPI.Add("BEHOLDER_UTILITY_NAME", "Void Rift");
@@ -750,11 +741,11 @@ namespace Synergies
 
             R2API.ContentAddition.AddSkillDef(BeholderUtilitySkillDef);
 
-            component.utility = Prefabs.beholderBody.AddComponent<GenericSkill>();
+            beholderSkillLocator.utility = Prefabs.beholderBody.AddComponent<GenericSkill>();
             SkillFamily BeholderUtilitySkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             BeholderUtilitySkillFamily.variants = new SkillFamily.Variant[1];
-            Reflection.SetFieldValue<SkillFamily>(component.utility, "_skillFamily", BeholderUtilitySkillFamily);
-            SkillFamily utilitySkillFamily = component.utility.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(beholderSkillLocator.utility, "_skillFamily", BeholderUtilitySkillFamily);
+            SkillFamily utilitySkillFamily = beholderSkillLocator.utility.skillFamily;
 
             utilitySkillFamily.variants[0] = new SkillFamily.Variant
             {
@@ -766,7 +757,7 @@ namespace Synergies
 
         internal static void SpecialSetup()
         {
-            SkillLocator component = Prefabs.beholderBody.GetComponent<SkillLocator>();
+            SkillLocator beholderSkillLocator = Prefabs.beholderBody.GetComponent<SkillLocator>();
 
 
             LanguageAPI.Add("BEHOLDER_SPECIAL_NAME", "Life Form Disintegration Ray");
@@ -798,18 +789,18 @@ namespace Synergies
 
             R2API.ContentAddition.AddSkillDef(BeholderSpecialSkillDef);
 
-            component.special = Prefabs.beholderBody.AddComponent<GenericSkill>();
+            beholderSkillLocator.special = Prefabs.beholderBody.AddComponent<GenericSkill>();
             SkillFamily BeholderSpecialSkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             BeholderSpecialSkillFamily.variants = new SkillFamily.Variant[1];
-            Reflection.SetFieldValue<SkillFamily>(component.special, "_skillFamily", BeholderSpecialSkillFamily);
-            SkillFamily utilitySkillFamily = component.special.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(beholderSkillLocator.special, "_skillFamily", BeholderSpecialSkillFamily);
+            SkillFamily specialSkillFamily = beholderSkillLocator.special.skillFamily;
 
-            utilitySkillFamily.variants[0] = new SkillFamily.Variant
+            specialSkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = BeholderSpecialSkillDef,
                 viewableNode = new ViewablesCatalog.Node(BeholderSpecialSkillDef.skillNameToken, false, null)
             };
-            R2API.ContentAddition.AddSkillFamily(utilitySkillFamily);
+            R2API.ContentAddition.AddSkillFamily(specialSkillFamily);
         }
     }
 }
